@@ -508,7 +508,7 @@ public class ContentProvider : SingletonBase<ContentProvider>
             {
                 consecutiveProb = cPr;
             }
-            totalConProb += consecutiveProb;
+            totalConProb += consecutiveProb * cPr;
             finalString += "<" + prizes.prize.name + " Probability='" + ((prizes.prize.Weight / totalWeight) * 100).ToString("0.00") + "%' CProbability='" + (consecutiveProb * cPr * 100).ToString("0.00") +"%'/>";
         }
         return finalString;

@@ -174,7 +174,7 @@ public class CustomSkinMenuController : MonoBehaviour
         }
         _renderedSlots.Clear();
 
-        List<SkinManager.SkinThumbnail> thumbs = SingletonBase<SkinManager>.Instance.GetThumbnails(_character, _currentSkinGroup);
+        List<SkinManager.SkinThumbnail> thumbs = SingletonBase<SkinManager>.Instance.GetThumbnails(_character, skinGroup);
 
         SkinManager skinManager = SingletonBase<SkinManager>.Instance;
         // Sorts in place: parts the player owns come before unowned ones, and each half is ordered

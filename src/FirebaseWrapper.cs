@@ -79,6 +79,7 @@ public class FirebaseWrapper : BaseWrapper {
             if (last == 4) {
                 FBParameter[0] = new Firebase.Analytics.Parameter(parameters[1], parameters[2]);
                 FBParameter[1] = new Firebase.Analytics.Parameter(parameters[3], parameters[4]);
+                FBParameter[2] = new Firebase.Analytics.Parameter("Value", (double)val);
                 FirebaseAnalytics.LogEvent(parameters[0], FBParameter);
             }
         }

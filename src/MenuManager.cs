@@ -18,6 +18,7 @@ public class MenuManager : SingletonBase<MenuManager>
     public IEnumerator Init()
     {
         _cachedMenus = new Dictionary<Type, Menu>();
+        _menuHistory = new Stack<Menu>();
 
         yield return null;
     }
@@ -39,6 +40,7 @@ public class MenuManager : SingletonBase<MenuManager>
     {
         if (_activeMenu != null)
         {
+            _menuHistory.Push(_activeMenu);
             // The new menu is shown only from the close callback, so it opens after the current
             // menu has finished closing.
             _activeMenu.CloseMenu(() => 

@@ -72,8 +72,8 @@ namespace UnityEngine.Purchasing
                 }
                 else if (!paid)
                 {
-                    // Google Play reports a payment that did not go through as a general error (PaymentDeclined is Apple's).
-                    Fail(product, PurchaseFailureReason.Unknown);
+                    // Nobody pays here: the buyer leaves the store's payment sheet without paying.
+                    Fail(product, PurchaseFailureReason.UserCancelled);
                 }
                 else
                 {

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Loads the game's sprites by name from Resources/Sprites.
+/// </summary>
+public class AssetManager : SingletonBase<AssetManager>
+{
+    private const string SpriteFolder = "Sprites/";
+
+    private readonly Dictionary<string, Sprite> _cache = new Dictionary<string, Sprite>();
+
+    /// <summary>
+    /// The sprite with this name, or null when there is none. With keepLoaded the sprite stays in
+    /// memory for later calls.
+    /// </summary>
+    public Sprite GetSprite(string name, bool keepLoaded = false)
+    {
+        if (_cache.TryGetValue(name, out Sprite cached))
+        {
+            return cached;
+        }
+        Sprite sprite = Resources.Load<Sprite>(SpriteFolder + name);
+        if (sprite == null)
+        {
+            Debug.LogWarning("AssetManager: sprite " + name + " not found");
+        }
+        else if (keepLoaded)
+        {
+            _cache[name] = sprite;
+        }
+        return sprite;
+    }
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// The packs the shop can show.
+/// </summary>
+public enum IAPPackID
+{
+    CoinChallenger,
+    CoinCollector,
+    CoinChampion,
+    TicketRefill,
+    TicketBundle,
+    MaxTickets,
+    CharacterBundle,
+    StarterBundle
+}

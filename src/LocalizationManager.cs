@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using System.Text.Json;
+using UnityEngine;
+
+/// <summary>
+/// Gives the texts of one language, read from Resources/Localization/&lt;language&gt;.json (a JSON
+/// object of key to text).
+/// </summary>
+public class LocalizationManager : SingletonBase<LocalizationManager>
+{
+    [SerializeField]
+    private string language = "en";
+
+    private Dictionary<string, string> _strings = new Dictionary<string, string>();
+
+    protected override void OnAwake()
+    {
+        base.OnAwake();
+        LoadLanguage(language);
+    }
+
+    /// <summary>
+    /// Loads the texts of a language; keeps the current ones when the file is missing.
+    /// </summary>
+    public bool LoadLanguage(string languageCode)
+    {
+        TextAsset asset = Resources.Load<TextAsset>("Localization/" + languageCode);
+        if (asset == null)
+        {
+            Debug.LogWarning("LocalizationManager: no strings for language " + languageCode);
+            return false;
+        }
+        _strings = JsonSerializer.Deserialize<Dictionary<string, string>>(asset.text);
+        language = languageCode;
+        return true;
+    }
+
+    /// <summary>
+    /// The text for a key, or the key itself when it has none.
+    /// </summary>
+    public string GetString(string key)
+    {
+        if (key != null && _strings.TryGetValue(key, out string text))
+        {
+            return text;
+        }
+        return key;
+    }
+
+    /// <summary>
+    /// The text for a key with {0}, {1}, ... replaced by the replacements in order.
+    /// </summary>
+    public string GetFormattedString(string key, string[] replacements)
+    {
+        string text = GetString(key);
+        if (text == null || replacements == null)
+        {
+            return text;
+        }
+        for (int i = 0; i < replacements.Length; i++)
+        {
+            text = text.Replace("{" + i + "}", replacements[i]);
+        }
+        return text;
+    }
+}

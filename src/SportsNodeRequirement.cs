@@ -1,0 +1,13 @@
+using System;
+
+/// <summary>
+/// A condition a mission popup can list before a mission may be played.
+/// </summary>
+[Serializable]
+public class SportsNodeRequirement
+{
+    /// <summary>
+    /// Localisation key of the line that describes the condition.
+    /// </summary>
+    public string DescriptionKey;
+}
