@@ -22,6 +22,14 @@ public class CoinCountUpdater : MonoBehaviour
     }
 
     /// <summary>
+    /// Follows changes that nobody announces (spending, prizes, rewards).
+    /// </summary>
+    private void Update()
+    {
+        Refresh();
+    }
+
+    /// <summary>
     /// Coins were added from that position: every live label shows the new count.
     /// </summary>
     public static void CoinsAddedFrom(Vector3 position)

@@ -489,7 +489,7 @@ public class ContentProvider : SingletonBase<ContentProvider>
             {
                 consecutiveProb *= tempProb;
             }
-            finalString += "<" + prizes.prize.name + " Probability='" + ((prizes.prize.Weight / totalWeight) * 100).ToString("0.00") + "%' CProbability='" + (consecutiveProb * 100).ToString("0.00") + "%'>";
+            finalString += "<" + prizes.prize.name + " Probability='" + (tempProb * 100).ToString("0.00") + "%' CProbability='" + (consecutiveProb * 100).ToString("0.00") + "%'>";
             totalWeight = 0;
             foreach (var item in prizes.childs)
             {

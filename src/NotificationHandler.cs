@@ -189,10 +189,9 @@ public static class NotificationHandler
         DateTime CurrentTime = SingletonBase<GameManager>.Instance.GetServerTime();
         int MinutesToRefill = 1;
 
-        // Uses and increments its own entry rather than the shared max_id counter.
-        SingletonBase<GameManager>.Instance.PlayerData.notificationIDs[SportsNotifications.debug.ToString()]++;
+        SingletonBase<GameManager>.Instance.PlayerData.notificationIDs[SportsNotifications.max_id.ToString()]++;
 
-        SingletonBase<GameManager>.Instance.PlayerData.notificationIDs[SportsNotifications.debug.ToString()] = SingletonBase<GameManager>.Instance.PlayerData.notificationIDs[SportsNotifications.debug.ToString()];
+        SingletonBase<GameManager>.Instance.PlayerData.notificationIDs[SportsNotifications.debug.ToString()] = SingletonBase<GameManager>.Instance.PlayerData.notificationIDs[SportsNotifications.max_id.ToString()];
         
         // The delay is passed in seconds, so 1 minute becomes 60.
         LocalNotificationAndroid.SendNotification(SingletonBase<GameManager>.Instance.PlayerData.notificationIDs[SportsNotifications.debug.ToString()], MinutesToRefill * 60,

@@ -98,7 +98,8 @@ public class SportsNode : MonoBehaviour
         switch (status)
         {
             case NodeStateEnum.Locked:
-                status = NodeStateEnum.Unlockable;
+                // A reward node is claimed, not unlocked: SportsTree saves its Unlockable as Unlocked.
+                status = nType == Serializer.TreeNodeDataObject.NodeType.RewardNode ? NodeStateEnum.Unlocked : NodeStateEnum.Unlockable;
                 break;
             case NodeStateEnum.Unlockable:
                 status = NodeStateEnum.Unlocked;

@@ -22,6 +22,14 @@ public class TicketCountUpdater : MonoBehaviour
     }
 
     /// <summary>
+    /// Follows changes that nobody announces (spending, prizes, rewards).
+    /// </summary>
+    private void Update()
+    {
+        Refresh();
+    }
+
+    /// <summary>
     /// Tickets were added from that position: every live label shows the new count.
     /// </summary>
     public static void TicketsAddedFrom(Vector3 position)

@@ -61,7 +61,7 @@ namespace UnityEngine
             EndFrame();
         }
 
-        /// <summary>Does the pending destroys, then raises EndOfFrame.</summary>
+        /// <summary>Does the pending destroys and scene load, then raises EndOfFrame.</summary>
         private static void EndFrame()
         {
             while (PendingDestroys.Count > 0)
@@ -70,6 +70,7 @@ namespace UnityEngine
                 PendingDestroys.Clear();
                 foreach (Object obj in batch) DestroyNow(obj);
             }
+            SceneManager.LoadPending();
             Action handlers = EndOfFrame;
             if (handlers == null) return;
             try

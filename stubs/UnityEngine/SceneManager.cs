@@ -34,14 +34,23 @@ namespace UnityEngine.SceneManagement
         /// <summary>The current scene.</summary>
         public static Scene GetActiveScene() => _active;
 
-        /// <summary>Destroys every root object not kept by DontDestroyOnLoad, then raises sceneLoaded.</summary>
+        /// <summary>At the end of the frame, as in Unity: destroys every root object not kept by DontDestroyOnLoad, then
+        /// raises sceneLoaded.</summary>
         public static void LoadScene(string sceneName) => Load(new Scene { name = sceneName, buildIndex = -1 });
 
         /// <summary>Loads the scene of that build index (named by the number).</summary>
         public static void LoadScene(int sceneBuildIndex) => Load(new Scene { name = sceneBuildIndex.ToString(), buildIndex = sceneBuildIndex });
 
-        private static void Load(Scene scene)
+        private static Scene? _pending;
+
+        private static void Load(Scene scene) => _pending = scene;
+
+        /// <summary>Loads the scene asked for during the frame, if any; the Host calls it at the end of the frame.</summary>
+        internal static void LoadPending()
         {
+            if (_pending == null) return;
+            Scene scene = _pending.Value;
+            _pending = null;
             Debug.Log("LoadScene: " + scene.name);
             foreach (Transform root in Host.Roots.ToArray())
                 if (!root.gameObject.keepOnLoad) Host.DestroyNow(root.gameObject);
@@ -52,6 +61,7 @@ namespace UnityEngine.SceneManagement
         internal static void ResetScenes()
         {
             _active = new Scene { name = string.Empty, buildIndex = -1 };
+            _pending = null;
             sceneLoaded = null;
         }
     }
