@@ -22,17 +22,16 @@ public class LocalizationManager : SingletonBase<LocalizationManager>
     /// <summary>
     /// Loads the texts of a language; keeps the current ones when the file is missing.
     /// </summary>
-    public bool LoadLanguage(string languageCode)
+    private void LoadLanguage(string languageCode)
     {
         TextAsset asset = Resources.Load<TextAsset>("Localization/" + languageCode);
         if (asset == null)
         {
             Debug.LogWarning("LocalizationManager: no strings for language " + languageCode);
-            return false;
+            return;
         }
         _strings = JsonSerializer.Deserialize<Dictionary<string, string>>(asset.text);
         language = languageCode;
-        return true;
     }
 
     /// <summary>

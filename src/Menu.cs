@@ -2,27 +2,10 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// A menu of its own type T, so MenuManager can look it up by type; the live one is T.Instance.
+/// A menu of its own type T, so MenuManager can look it up by type.
 /// </summary>
 public abstract class Menu<T> : Menu where T : Menu<T>
 {
-    /// <summary>
-    /// The live menu of this type, or null.
-    /// </summary>
-    public static T Instance { get; private set; }
-
-    protected virtual void Awake()
-    {
-        Instance = (T)this;
-    }
-
-    protected virtual void OnDestroy()
-    {
-        if (ReferenceEquals(Instance, this))
-        {
-            Instance = null;
-        }
-    }
 }
 
 /// <summary>

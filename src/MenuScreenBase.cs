@@ -21,8 +21,6 @@ public class MenuScreenBase : MonoBehaviour, IMenuScreen
     /// </summary>
     public int ExitDir;
 
-    private MenuHandler _menuHandler;
-
     /// <summary>
     /// The game manager.
     /// </summary>
@@ -32,24 +30,9 @@ public class MenuScreenBase : MonoBehaviour, IMenuScreen
     }
 
     /// <summary>
-    /// The MenuHandler this screen belongs to: the one above it, else the one in the scene.
+    /// The MenuHandler this screen belongs to; it sets itself here when it finds the screen.
     /// </summary>
-    public MenuHandler MenuHandlerScript
-    {
-        get
-        {
-            if (_menuHandler == null)
-            {
-                _menuHandler = GetComponentInParent<MenuHandler>();
-            }
-            if (_menuHandler == null)
-            {
-                _menuHandler = FindObjectOfType<MenuHandler>();
-            }
-            return _menuHandler;
-        }
-        set { _menuHandler = value; }
-    }
+    public MenuHandler MenuHandlerScript { get; set; }
 
     protected virtual void Start()
     {

@@ -11,11 +11,6 @@ public class NewSportsMissionManager : SingletonBase<NewSportsMissionManager>
     private List<SportsMissionTemplate> _missions = new List<SportsMissionTemplate>();
 
     /// <summary>
-    /// The template last loaded for play, or null.
-    /// </summary>
-    public SportsMissionTemplate CurrentMission { get; private set; }
-
-    /// <summary>
     /// The template with this id, or null (logged) when there is none.
     /// </summary>
     public SportsMissionTemplate GetMission(int missionId)
@@ -35,7 +30,6 @@ public class NewSportsMissionManager : SingletonBase<NewSportsMissionManager>
     public SportsMissionTemplate LoadMission(int missionId)
     {
         SportsMissionTemplate mission = GetMission(missionId);
-        CurrentMission = mission;
         if (mission == null)
         {
             return null;

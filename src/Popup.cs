@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -37,7 +36,6 @@ public class Popup : MonoBehaviour
     /// </summary>
     public GameObject extraText3;
 
-    private readonly Dictionary<Image, Sprite> _replacedSprites = new Dictionary<Image, Sprite>();
     private float _hideAfter;
     private Coroutine _hideRoutine;
 
@@ -63,12 +61,6 @@ public class Popup : MonoBehaviour
             this.picture.transform.localScale = new Vector3(pictureScale.x, pictureScale.y, 1f);
             this.picture.gameObject.SetActive(true);
         }
-
-        foreach (KeyValuePair<Image, Sprite> replaced in _replacedSprites)
-        {
-            replaced.Key.sprite = replaced.Value;
-        }
-        _replacedSprites.Clear();
 
         WireButton(button1, closeCallback);
         WireButton(button2Obj != null ? button2Obj.GetComponent<Button>() : null, bottomButtonClickCallback);
@@ -104,17 +96,12 @@ public class Popup : MonoBehaviour
     }
 
     /// <summary>
-    /// Gives a button other art until the next Init; the stand-in UI has no pressed state, so
-    /// the down sprite is not shown.
+    /// Gives a button other art; the stand-in UI has no pressed state, so the down sprite is not
+    /// shown.
     /// </summary>
     public void SetButtonImage(GameObject button, Sprite up, Sprite down)
     {
-        Image image = button.GetComponent<Image>();
-        if (!_replacedSprites.ContainsKey(image))
-        {
-            _replacedSprites.Add(image, image.sprite);
-        }
-        image.sprite = up;
+        button.GetComponent<Image>().sprite = up;
     }
 
     /// <summary>

@@ -6,30 +6,14 @@ using UnityEngine;
 /// </summary>
 public class PopupBase : MonoBehaviour
 {
-    private MenuHandler _menuHandler;
-
     /// <summary>
-    /// The MenuHandler this popup belongs to: the one above it, else the one in the scene.
+    /// The MenuHandler this popup belongs to, the one above it.
     /// </summary>
-    public MenuHandler MenuHandlerScript
-    {
-        get
-        {
-            if (_menuHandler == null)
-            {
-                _menuHandler = GetComponentInParent<MenuHandler>();
-            }
-            if (_menuHandler == null)
-            {
-                _menuHandler = FindObjectOfType<MenuHandler>();
-            }
-            return _menuHandler;
-        }
-    }
+    public MenuHandler MenuHandlerScript { get; private set; }
 
     protected virtual void Awake()
     {
-        _menuHandler = GetComponentInParent<MenuHandler>();
+        MenuHandlerScript = GetComponentInParent<MenuHandler>();
     }
 
     protected virtual void Start()

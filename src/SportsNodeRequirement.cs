@@ -6,8 +6,4 @@ using System;
 [Serializable]
 public class SportsNodeRequirement
 {
-    /// <summary>
-    /// Localisation key of the line that describes the condition.
-    /// </summary>
-    public string DescriptionKey;
 }
