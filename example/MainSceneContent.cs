@@ -159,6 +159,12 @@ public static class MainSceneContent
             "_fadeEasing", AnimationCurve.Linear(0, 0, 1, 1), "_playBackward", backward);
     }
 
+    private static AnimationScriptable Scale(bool backward)
+    {
+        return Asset<ScaleAnimationScriptable>(backward ? "ScaleOut" : "ScaleIn", "_animationLength", 0.25f,
+            "_scaleEasing", AnimationCurve.Linear(0, 0, 1, 1), "_playBackward", backward);
+    }
+
     #endregion
 
     #region Screens
@@ -278,7 +284,7 @@ public static class MainSceneContent
         };
         return Set(Add<NewIAPShop>(screen, "IAPShop"), "_layout", Asset<IapLayoutScriptable>("ShopLayout", "_anchorPoints", anchors),
             "_slotPaddingTop", 10f, "_slotPaddinBottom", 10f, "_slotPaddingLeft", 10f, "_slotPaddingRight", 10f,
-            "_slotInAnimation", Fade(false), "_slotOutAnimation", Fade(true), "delayBetweenSlots", 0.1f, "_iapPackInfos", packs,
+            "_slotInAnimation", Scale(false), "_slotOutAnimation", Scale(true), "delayBetweenSlots", 0.1f, "_iapPackInfos", packs,
             "_requestedIAPS", new[] { IAPPackID.StarterBundle, IAPPackID.CharacterBundle, IAPPackID.MaxTickets, IAPPackID.TicketRefill });
     }
 

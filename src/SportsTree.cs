@@ -607,7 +607,7 @@ public class SportsTree : MonoBehaviour
         }
 
         SportsMissionTemplate thisMission = NewSportsMissionManager.Instance.GetMission(missionID);
-        UnlockCost.text = "2";
+        UnlockCost.text = NodeThatWasClicked.NodeCost.ToString();
         MissionPopup.GetComponent<NewProgressionMissionPopup>().Initialize(MissionPopupColor, null,
             Debug.isDebugBuild ? NodeThatWasClicked.NodeID + " : " + SingletonBase<LocalizationManager>.Instance.GetString( thisMission.MissionName) : SingletonBase<LocalizationManager>.Instance.GetString(thisMission.MissionName),
                 SingletonBase<LocalizationManager>.Instance.GetString(thisMission.MissionDescrption),

@@ -1,16 +1,10 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using NewIAPSetup;
-using PlayFab;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
-
-// The tests share one static engine (the Unity stand-in), so they run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
 /// The start of the game: the Main scene built by the example's scene code, then frames.
@@ -20,16 +14,7 @@ public class BootTests
     [Fact]
     public void MainSceneStartsEveryManagerAndShowsTheMainMenu()
     {
-        Environment.SetEnvironmentVariable("PROGRAM_DATA_DIR", Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N")));
-        Host.Reset();
-        StoreStandIn.Reset();
-        PlayFabStandIn.Reset();
-
-        MainScene.Build();
-        for (int frame = 0; frame < 120; frame++)
-        {
-            Host.RunFrame(1f / 60f);
-        }
+        TestGame.Start(phase: 0);
 
         BindingFlags hidden = BindingFlags.Instance | BindingFlags.NonPublic;
         var wrappers = (IList<IAnalyticsWrapper>)typeof(AnalyticsManager).GetField("_analytics", hidden).GetValue(AnalyticsManager.Instance);
@@ -41,8 +26,7 @@ public class BootTests
         Assert.Equal("$1.99", IAPManager.Instance.GetPriceAndCurrency("sku_starter_bundle"));
         Assert.Contains(StoreStandIn.Calls, call => call.Method == "Initialize");
 
-        Assert.True(SceneHelpers.Find("Canvas/MainMenu").activeInHierarchy);
-        Assert.True(SceneHelpers.Find("Canvas/MainMenu/Cards").activeInHierarchy);
+        Assert.True(TestGame.Shown("Canvas/MainMenu/Cards"));
         foreach (string screen in new[] { "CarSelection", "Progression", "Casino", "Shop" })
         {
             Assert.False(SceneHelpers.Find("Canvas/" + screen).activeSelf, screen);

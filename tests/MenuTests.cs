@@ -1,0 +1,184 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Navigation, popups, dialogs, the bobblehead's tips and the skin editor.
+/// </summary>
+public class MenuTests
+{
+    private const string Skins = "Canvas/Dialogs/CustomizeSkinDialog(Clone)/Window/SkinMenu/";
+
+    [Fact]
+    public void VsOpensCarSelectionOnlyFromPhase18AndBackReturnsToMain()
+    {
+        TestGame.Start(phase: 17);
+        TestGame.Click("Canvas/MainMenu/VSButton");
+        Assert.True(TestGame.Shown("Canvas/MainMenu"));
+
+        TestGame.Start();
+        TestGame.Click("Canvas/MainMenu/VSButton");
+        Assert.True(TestGame.Shown("Canvas/CarSelection"));
+        Assert.False(TestGame.Shown("Canvas/MainMenu"));
+        TestGame.Click("Canvas/CarSelection/BackButton");
+        Assert.True(TestGame.Shown("Canvas/MainMenu"));
+        Assert.False(TestGame.Shown("Canvas/CarSelection"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void BackOnMainAsksToQuitAndOnlyTheQuitButtonQuits()
+    {
+        TestGame.Start();
+        TestGame.Click("Canvas/MainMenu/BackButton");
+        Assert.Equal("Quit?", SceneHelpers.Find("Canvas/Popups/NoCoins/Header").GetComponent<Text>().text);
+        TestGame.Click("Canvas/Popups/NoCoins/CloseButton");
+        Assert.False(TestGame.Shown("Canvas/Popups/NoCoins"));
+        Assert.False(Application.QuitRequested);
+
+        TestGame.Click("Canvas/MainMenu/BackButton");
+        TestGame.Click("Canvas/Popups/NoCoins/OkButton");
+        Assert.True(Application.QuitRequested);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void SportCardOpensTheMissionTreeOfItsSport()
+    {
+        TestGame.Start();
+        TestGame.Click("Canvas/MainMenu/Cards/Carousel/Icehockey", 2);
+        Assert.True(TestGame.Shown("Canvas/Progression/TreeView/IcehockeyTree/Node11"));
+        Assert.False(TestGame.Shown("Canvas/Progression/TreeView/FootballTree"));
+        Assert.False(TestGame.Shown("Canvas/MainMenu"));
+        Assert.Equal("Icehockey_None", GameManager.Instance.activeTree);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void MenuManagerBackReopensTheMenuThatShowMenuReplaced()
+    {
+        TestGame.Start();
+        TestGame.Click("Canvas/MainMenu/NavigationBar/Bar/CasinoButton");
+        TestGame.Click("Canvas/Casino/PrizeMachineButton");
+        GameObject machine = SceneHelpers.Find("Canvas/PrizeMachine");
+        Assert.True(machine.activeSelf);
+        PrizeMachineMenu other = MenuManager.Instance.GetMenu<PrizeMachineMenu>();
+        MenuManager.Instance.ShowMenu(other);
+        Assert.False(machine.activeSelf);
+
+        Commands.Run("call GameManager MenuManager.Back");
+        Assert.True(machine.activeSelf);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void SecondDialogWaitsUntilTheFirstIsClosedByItsButton()
+    {
+        TestGame.Start();
+        OkDialog first = DialogManager.Instance.GetDialog<OkDialog>();
+        first.Show("first");
+        OkDialog second = DialogManager.Instance.GetDialog<OkDialog>();
+        second.Show("second");
+        TestGame.Frames(1);
+        Assert.True(first.gameObject.activeInHierarchy);
+        Assert.False(second.gameObject.activeSelf);
+
+        TestGame.Press(first.transform.Find("Window/OkButton"));
+        Assert.True(first == null);
+        Assert.True(second.gameObject.activeInHierarchy);
+        Assert.Equal("second", second.GetComponentInChildren<Text>().text);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TipsShowInOrderThreeAtATime()
+    {
+        TestGame.Start();
+        List<string> shown = new List<string>();
+        for (int i = 0; i < 4; i++)
+        {
+            shown.Add(TipTitle());
+            TestGame.Click("Canvas/MainMenu/VSButton");
+            TestGame.Click("Canvas/CarSelection/BackButton");
+        }
+        Assert.Equal(new[] { "What's new", "Join us", "Tickets", null }, shown);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TipIsNotShownMoreThanItsShowNTimes()
+    {
+        TestGame.Start(d =>
+        {
+            d.ShownBobbleheadMessages[1] = 1;
+            d.CurrentBobbleheadIndex = 2;
+        });
+        Assert.Equal("Tickets", TipTitle());
+        TestGame.Click("Canvas/MainMenu/VSButton");
+        TestGame.Click("Canvas/CarSelection/BackButton");
+        Assert.Equal("News", TipTitle());
+        TestGame.Click("Canvas/Bobblehead/Messages/Tip/CloseButton");
+        Assert.Equal(2, TestGame.Data.ShownBobbleheadMessages[1]);
+
+        TestGame.Restart(d => d.CurrentBobbleheadIndex = 4);
+        Assert.Equal("What's new", TipTitle());
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void SkinEditorSavesOwnedPartsAndOffersTheUnlockOfOthers()
+    {
+        TestGame.Start(d => d.UnlockedParts.Add("rookie_racer_capHelmet"));
+        CustomizeSkinDialog dialog = DialogManager.Instance.GetDialog<CustomizeSkinDialog>();
+        dialog.Show(CarID.rookie_racer, true);
+        TestGame.Frames(1);
+        SkinPartToggleButton[] parts = dialog.GetComponentsInChildren<SkinPartToggleButton>();
+
+        TestGame.Press(parts[0]);
+        Assert.Equal("rookie_racer_cap", TestGame.Data.CustomOutfits["0_p1"].SkinsetGroupToSkinsetID[SkinGroups.Helmet]);
+        Assert.Empty(SceneHelpers.Find(Skins + "ActionButtons").GetComponentsInChildren<Button>());
+
+        TestGame.Press(parts[1]);
+        Assert.Equal(new[] { "UnlockWithPrizeMachine" }, SceneHelpers.Find(Skins + "ActionButtons").GetComponentsInChildren<Button>().Select(b => b.name));
+        Assert.Equal("rookie_racer_cap", TestGame.Data.CustomOutfits["0_p1"].SkinsetGroupToSkinsetID[SkinGroups.Helmet]);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void SkinEditorListsThePartsOfTheGroupItIsAskedFor()
+    {
+        TestGame.Start();
+        CustomizeSkinDialog dialog = DialogManager.Instance.GetDialog<CustomizeSkinDialog>();
+        dialog.Show(CarID.rookie_racer, true);
+        TestGame.Frames(1);
+        Assert.Equal(new[] { "rookie_racer_cap", "rookie_racer_crown" }, ListedParts());
+
+        TestGame.Click(Skins + "Groups/Car");
+        Assert.Equal(new[] { "rookie_racer_gold", "rookie_racer_stripes" }, ListedParts());
+
+        dialog.Show(CarID.rookie_racer, true);
+        TestGame.Frames(1);
+        Assert.Equal(new[] { "rookie_racer_cap", "rookie_racer_crown" }, ListedParts());
+        Assert.Empty(Host.Exceptions);
+    }
+
+    private static string TipTitle()
+    {
+        foreach (string template in new[] { "Tip", "ImageTip" })
+        {
+            if (TestGame.Shown("Canvas/Bobblehead/Messages/" + template))
+            {
+                return SceneHelpers.Find("Canvas/Bobblehead/Messages/" + template + "/Title").GetComponent<Text>().text;
+            }
+        }
+        return null;
+    }
+
+    private static string[] ListedParts()
+    {
+        return SceneHelpers.Roots().Where(root => root.name == "Rendered Slot")
+            .Select(slot => slot.transform.Find("rookie_racer").GetChild(0).name).OrderBy(name => name).ToArray();
+    }
+}
