@@ -46,9 +46,6 @@ namespace UnityEngine.UI
         /// <summary>The scrolled content.</summary>
         [field: SerializeField] public RectTransform content { get; set; }
 
-        /// <summary>Whether it scrolls horizontally.</summary>
-        [field: SerializeField] public bool horizontal { get; set; } = true;
-
         /// <summary>Whether it scrolls vertically.</summary>
         [field: SerializeField] public bool vertical { get; set; } = true;
 

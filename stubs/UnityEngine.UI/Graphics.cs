@@ -61,8 +61,5 @@ namespace UnityEngine.UI
             get => _text;
             set => _text = value ?? "";
         }
-
-        /// <summary>Font size in points.</summary>
-        [field: SerializeField] public int fontSize { get; set; } = 14;
     }
 }

@@ -60,18 +60,6 @@ namespace UnityEngine
         /// <summary>Number of keys.</summary>
         public int length => _keys.Length;
 
-        /// <summary>Adds a key with flat tangents and returns its index, or -1 when a key already has that time.</summary>
-        public int AddKey(float time, float value)
-        {
-            if (Array.Exists(_keys, x => x.time == time))
-                return -1;
-            Keyframe[] k = new Keyframe[_keys.Length + 1];
-            _keys.CopyTo(k, 0);
-            k[_keys.Length] = new Keyframe(time, value);
-            keys = k;
-            return Array.FindIndex(_keys, x => x.time == time);
-        }
-
         /// <summary>The curve's value at time (0 without keys).</summary>
         public float Evaluate(float time)
         {

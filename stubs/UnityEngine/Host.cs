@@ -27,9 +27,6 @@ namespace UnityEngine
         /// does); cleared by Reset.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        /// <summary>The number of frames run since the last Reset.</summary>
-        public static int FrameCount => Time.frameCount;
-
         #region Frame
 
         /// <summary>Runs one frame: advances Time, calls pending Start, Update, resumes due coroutines and Invokes,

@@ -258,8 +258,6 @@ namespace UnityEngine
 
         /// <summary>(1, 1, 1, 1).</summary>
         public static Color white => new Color(1f, 1f, 1f, 1f);
-        /// <summary>(0, 0, 0, 1).</summary>
-        public static Color black => new Color(0f, 0f, 0f, 1f);
         /// <summary>(0, 0, 0, 0).</summary>
         public static Color clear => new Color(0f, 0f, 0f, 0f);
 
@@ -328,16 +326,8 @@ namespace UnityEngine
         public Vector2 position => new Vector2(x, y);
         /// <summary>Width and height.</summary>
         public Vector2 size => new Vector2(width, height);
-        /// <summary>Centre point.</summary>
-        public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
-        /// <summary>Left edge.</summary>
-        public float xMin => x;
         /// <summary>Bottom edge.</summary>
         public float yMin => y;
-        /// <summary>Right edge.</summary>
-        public float xMax => x + width;
-        /// <summary>Top edge.</summary>
-        public float yMax => y + height;
 
         /// <summary>Formats as Unity does.</summary>
         public override string ToString() =>
@@ -351,12 +341,6 @@ namespace UnityEngine
     {
         /// <summary>Pi.</summary>
         public const float PI = (float)Math.PI;
-        /// <summary>Degrees per radian.</summary>
-        public const float Rad2Deg = 180f / PI;
-        /// <summary>Radians per degree.</summary>
-        public const float Deg2Rad = PI / 180f;
-        /// <summary>Positive infinity.</summary>
-        public const float Infinity = float.PositiveInfinity;
 
         /// <summary>Absolute value.</summary>
         public static float Abs(float f) => Math.Abs(f);
@@ -383,23 +367,14 @@ namespace UnityEngine
 
         /// <summary>Smallest integer not below f.</summary>
         public static float Ceil(float f) => (float)Math.Ceiling(f);
-        /// <summary>Smallest integer not below f.</summary>
-        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         /// <summary>Largest integer not above f.</summary>
         public static float Floor(float f) => (float)Math.Floor(f);
-        /// <summary>Largest integer not above f.</summary>
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
         /// <summary>Nearest integer; halves go to the even one, as in Unity.</summary>
         public static float Round(float f) => (float)Math.Round(f);
-        /// <summary>Nearest integer; halves go to the even one, as in Unity.</summary>
-        public static int RoundToInt(float f) => (int)Math.Round(f);
 
         /// <summary>Square root.</summary>
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         /// <summary>Angle in radians whose tangent is y/x.</summary>
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-        /// <summary>Whether two floats are equal within a small relative tolerance.</summary>
-        public static bool Approximately(float a, float b) =>
-            Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
     }
 }

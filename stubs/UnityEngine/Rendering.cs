@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): cameras, canvases, particle systems, animators and renderers as data holders (nothing is drawn).
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -10,9 +9,6 @@ namespace UnityEngine
     {
         /// <summary>The texture it renders into, or null for the screen.</summary>
         [field: SerializeField] public RenderTexture targetTexture { get; set; }
-
-        /// <summary>Half the height of the view in world units, for an orthographic camera.</summary>
-        [field: SerializeField] public float orthographicSize { get; set; } = 5f;
     }
 
     /// <summary>
@@ -63,19 +59,13 @@ namespace UnityEngine
     /// </summary>
     public sealed class ParticleSystem : Component
     {
-        [SerializeField] private bool? _playing;
-
-        /// <summary>Whether it plays before any Play or Stop call.</summary>
-        [field: SerializeField] public bool playOnAwake { get; set; } = true;
+        [SerializeField] private bool _playing;
 
         /// <summary>Length of one cycle in seconds (obsolete API, kept as the scripts use it).</summary>
         [field: SerializeField] public float duration { get; set; } = 5f;
 
         /// <summary>Whether new particles are emitted (obsolete API, kept as the scripts use it).</summary>
         [field: SerializeField] public bool enableEmission { get; set; } = true;
-
-        /// <summary>Playing and on an object active in the hierarchy.</summary>
-        public bool isPlaying => (_playing ?? playOnAwake) && gameObject.activeInHierarchy;
 
         /// <summary>Starts playing; does nothing on an inactive object, as in Unity.</summary>
         public void Play()
@@ -92,22 +82,17 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Drives animations from triggers. No animation runs; the triggers set are recorded.
+    /// Drives animations from triggers. No animation runs; the last trigger set is kept.
     /// </summary>
     public class Animator : Behaviour
     {
-        private readonly List<string> _triggers = new List<string>();
-
         /// <summary>The last trigger set, or null.</summary>
-        public string LastTrigger => _triggers.Count == 0 ? null : _triggers[_triggers.Count - 1];
-
-        /// <summary>Every trigger set so far, in order (the stand-in's own record).</summary>
-        public IReadOnlyList<string> Triggers => _triggers;
+        public string LastTrigger { get; private set; }
 
         /// <summary>Sets a trigger parameter.</summary>
         public void SetTrigger(string name)
         {
-            _triggers.Add(name);
+            LastTrigger = name;
         }
     }
 
@@ -152,17 +137,6 @@ namespace UnityEngine
                 System.Array.Copy(_positions, p, Mathf.Min(p.Length, _positions.Length));
                 _positions = p;
             }
-        }
-
-        /// <summary>The point at index.</summary>
-        public Vector3 GetPosition(int index) => _positions[index];
-
-        /// <summary>Sets the point at index.</summary>
-        public void SetPosition(int index, Vector3 position)
-        {
-            Vector3[] p = (Vector3[])_positions.Clone();
-            p[index] = position;
-            _positions = p;
         }
 
         /// <summary>Sets the first points from positions (at most positionCount of them).</summary>

@@ -16,9 +16,6 @@ namespace UnityEngine
         /// <summary>Writes a message.</summary>
         public static void Log(object message) => Console.WriteLine(message ?? "Null");
 
-        /// <summary>Writes a formatted message.</summary>
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-
         /// <summary>Writes a warning.</summary>
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
 
@@ -87,9 +84,6 @@ namespace UnityEngine
         /// <summary>The app's version.</summary>
         public static string version => "1.0";
 
-        /// <summary>False: this is never the editor.</summary>
-        public static bool isEditor => false;
-
         /// <summary>Opens a link: writes it and records it in OpenedUrls.</summary>
         public static void OpenURL(string url)
         {
@@ -139,17 +133,8 @@ namespace UnityEngine
         /// <summary>The int saved under the key, or the default.</summary>
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
 
-        /// <summary>The float saved under the key, or the default.</summary>
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
-
         /// <summary>The string saved under the key, or the default.</summary>
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
-
-        /// <summary>Saves an int under the key.</summary>
-        public static void SetInt(string key, int value) { DeleteKey(key, false); Data.ints[key] = value; Save(); }
-
-        /// <summary>Saves a float under the key.</summary>
-        public static void SetFloat(string key, float value) { DeleteKey(key, false); Data.floats[key] = value; Save(); }
 
         /// <summary>Saves a string under the key.</summary>
         public static void SetString(string key, string value) { DeleteKey(key, false); Data.strings[key] = value; Save(); }
@@ -159,15 +144,6 @@ namespace UnityEngine
 
         /// <summary>Removes the key.</summary>
         public static void DeleteKey(string key) => DeleteKey(key, true);
-
-        /// <summary>Removes every key.</summary>
-        public static void DeleteAll()
-        {
-            Data.ints.Clear();
-            Data.floats.Clear();
-            Data.strings.Clear();
-            Save();
-        }
 
         /// <summary>Writes the file.</summary>
         public static void Save() => File.WriteAllText(Path.Combine(Application.persistentDataPath, "playerprefs.json"), JsonSerializer.Serialize(Data));

@@ -89,9 +89,6 @@ namespace UnityEngine
             siblings.Insert(System.Math.Clamp(index, 0, siblings.Count), this);
         }
 
-        /// <summary>Moves the transform first among its siblings.</summary>
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
         /// <summary>Moves the transform last among its siblings.</summary>
         public void SetAsLastSibling() => SetSiblingIndex(Siblings.Count);
 
@@ -114,14 +111,6 @@ namespace UnityEngine
                 current = next;
             }
             return current;
-        }
-
-        /// <summary>True when this transform is the other or below it.</summary>
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t._parent)
-                if (t == parent) return true;
-            return false;
         }
 
         /// <summary>Enumerates the children (a snapshot).</summary>
@@ -155,25 +144,11 @@ namespace UnityEngine
         /// <summary>Scale in the world: the product of the scales up the chain.</summary>
         public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
 
-        /// <summary>Rotation relative to the parent, as Euler angles.</summary>
-        public Vector3 localEulerAngles
-        {
-            get => _localEuler;
-            set => _localEuler = value;
-        }
-
         /// <summary>Rotation in the world: the Euler angles summed up the chain.</summary>
         public Vector3 eulerAngles
         {
             get => _parent == null ? _localEuler : _parent.eulerAngles + _localEuler;
             set => _localEuler = _parent == null ? value : value - _parent.eulerAngles;
-        }
-
-        /// <summary>Rotation relative to the parent.</summary>
-        public Quaternion localRotation
-        {
-            get => Quaternion.Euler(_localEuler);
-            set => _localEuler = value.eulerAngles;
         }
 
         /// <summary>Rotation in the world.</summary>
