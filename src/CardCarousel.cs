@@ -11,13 +11,6 @@ public class CardCarousel : MonoBehaviour
     [SerializeField]
     private float _minimizedScale = 0.8f;
 
-    private Vector3 _fullScale = Vector3.one;
-
-    private void Awake()
-    {
-        _fullScale = transform.localScale;
-    }
-
     /// <summary>
     /// Moves the card of that sport before the other cards.
     /// </summary>
@@ -48,7 +41,7 @@ public class CardCarousel : MonoBehaviour
     /// </summary>
     public void Minimize()
     {
-        transform.localScale = _fullScale * _minimizedScale;
+        transform.localScale = Vector3.one * _minimizedScale;
     }
 
     /// <summary>
@@ -56,7 +49,7 @@ public class CardCarousel : MonoBehaviour
     /// </summary>
     public void Maximize()
     {
-        transform.localScale = _fullScale;
+        transform.localScale = Vector3.one;
     }
 
     private List<CardCarouselItem> GetCards()

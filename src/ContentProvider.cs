@@ -463,6 +463,7 @@ public class ContentProvider : SingletonBase<ContentProvider>
     /// </summary>
     public void CalculateProbabilities()
     {
+        totalConProb = 0;
         var resultString = "Prize Machine Probabilities: \n";
         LockedTree = GetLockedPrizes(AllPrizes);
         resultString += GetProbabilities(LockedTree);

@@ -227,6 +227,7 @@ public class CustomSkinMenuController : MonoBehaviour
         // Two cell widths plus three spacings, matching the two-column grid.
         _scrollViewBackground.sizeDelta = new Vector2(group.cellSize.x * 2 + group.spacing.x + 2 * group.spacing.x, 0);
 
+        _activeSkinPartToggleButton = -1;
         for (int i = 0; i < thumbnailsCount; i++)
         {
             GameObject renderedSlot = new GameObject("Rendered Slot");
@@ -268,8 +269,8 @@ public class CustomSkinMenuController : MonoBehaviour
             }
         }
 
-        // Raised once after the loop, so listeners see the final active index, or the stale one if
-        // nothing matched.
+        // Raised once after the loop, so listeners see the final active index, or -1 if nothing
+        // matched.
         NotifySkinPartToggleButtonOnClick();
     }
 

@@ -23,6 +23,7 @@ public class NewBobbleheadUIScript : MonoBehaviour
     public event BobbleheadMessageDelegate BobbleheadMessageHide;
     
     private BobbleheadMessageUI currentMessageUI;
+    private IEnumerator hideRoutine;
     private BobbleheadMessage currentMsg;
     private NewBobbleheadManager managerScript;
     private bool animationFinished = false;
@@ -78,8 +79,12 @@ public class NewBobbleheadUIScript : MonoBehaviour
 
         if (currentMsg != null)
         {
+            if (hideRoutine != null)
+            {
+                StopCoroutine(hideRoutine);
+                currentMessageUI.MessageObject.SetActive(false);
+            }
             CreateMessage();
-            StopCoroutine(Hide());
             StartCoroutine(Show());
             return true;
         }
@@ -111,7 +116,8 @@ public class NewBobbleheadUIScript : MonoBehaviour
     {
         if (currentMsg != null && currentMessageUI != null)
         {
-            StartCoroutine(Hide());
+            hideRoutine = Hide();
+            StartCoroutine(hideRoutine);
         }
     }
 

@@ -132,7 +132,7 @@ public class SportsTree : MonoBehaviour
     /// </summary>
     void OnDisable()
     {
-        if (MissionPopup.activeInHierarchy)
+        if (SelectedNode != null)
         {
             SetMissionPopupActive (false);
 			BackgroundButton.enabled = false;

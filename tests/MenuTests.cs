@@ -164,6 +164,32 @@ public class MenuTests
         Assert.Empty(Host.Exceptions);
     }
 
+    [Fact]
+    public void TipLeftAndReenteredAtOnceGivesWayToTheNextTip()
+    {
+        TestGame.Start();
+        Assert.Equal("What's new", TipTitle());
+        TestGame.Click("Canvas/MainMenu/VSButton", 0.2f);
+        TestGame.Click("Canvas/CarSelection/BackButton");
+        Assert.Equal("Join us", TipTitle());
+        Assert.False(TestGame.Shown("Canvas/Bobblehead/Messages/ImageTip"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void SkinEditorMarksNoPartOfAGroupWithNoneWorn()
+    {
+        TestGame.Start();
+        CustomizeSkinDialog dialog = DialogManager.Instance.GetDialog<CustomizeSkinDialog>();
+        dialog.Show(CarID.rookie_racer, true);
+        TestGame.Frames(1);
+        TestGame.Press(dialog.GetComponentsInChildren<SkinPartToggleButton>()[1]);
+
+        TestGame.Click(Skins + "Groups/Car");
+        Assert.All(dialog.GetComponentsInChildren<SkinPartToggleButton>(), part => Assert.False(part.transform.Find("Selected").gameObject.activeSelf));
+        Assert.Empty(Host.Exceptions);
+    }
+
     private static string TipTitle()
     {
         foreach (string template in new[] { "Tip", "ImageTip" })

@@ -45,6 +45,19 @@ public class MissionTreeTests
     }
 
     [Fact]
+    public void NodeLeftWhileSelectedCanBeSelectedAgainAfterReturning()
+    {
+        OpenTree();
+        TestGame.Click(Tree + "Node1", 0.1f);
+        TestGame.Click(Screen + "BackButton");
+        TestGame.Click("Canvas/MainMenu/Cards/Carousel/Football", 2);
+        TestGame.Click(Tree + "Node1", 2);
+        Assert.True(TestGame.Shown(Screen + "MissionPopup"));
+        Assert.True(TestGame.Shown(Screen + "PlayButton"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void PlayingAMissionLoadsTheGameWithTheMissionsSettings()
     {
         var data = OpenTree();

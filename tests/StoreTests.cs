@@ -37,6 +37,17 @@ public class StoreTests
     }
 
     [Fact]
+    public void OddsPrintoutAddsUpToAHundredPercentEachTime()
+    {
+        TestGame.Start();
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.Contains("Consecutive sum: 100.00", Commands.Run("call GameManager ContentProvider.CalculateProbabilities"));
+        }
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void UnpaidPurchaseGivesNothing()
     {
         var data = TestGame.Start();
@@ -95,6 +106,19 @@ public class StoreTests
         Assert.Contains("rookie_racer_goldCar", data.UnlockedParts);
         Assert.Null(SceneHelpers.Find(Shop + "StarterBundleSlot(Clone)"));
         Assert.True(TestGame.Shown(Shop + "CoinChampionSlot(Clone)"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void BundleSkinAlreadyOwnedIsPaidBackInCoins()
+    {
+        var data = TestGame.Start(d => d.UnlockedParts.AddRange(new[] { "rookie_racer_goldHelmet", "rookie_racer_goldCar", "rookie_racer_goldEffects" }));
+        StoreStandIn.PaymentsSucceed = true;
+        int coins = data.coins;
+        SportsEventManager.AddSportsEvent(SportsEvents.BuyItem, new[] { "sku_starter_bundle", "Shop" });
+        TestGame.Frames(1);
+        Assert.Contains((int)LevelID.desert, data.openLevelIds);
+        Assert.Equal(coins + 150, data.coins);
         Assert.Empty(Host.Exceptions);
     }
 

@@ -388,7 +388,7 @@ namespace NewIAPSetup
 
 					if (content.SkinIDs != null)
 					{
-						GiveSkins(content.SkinIDs);
+						CoinDifferenceCount += GiveSkins(content.SkinIDs);
 					}
 				}
 
