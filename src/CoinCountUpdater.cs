@@ -1,49 +1,27 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A label that shows the player's coins. Every live one refreshes when coins are added.
+/// A label that shows the player's coins.
 /// </summary>
 [RequireComponent(typeof(Text))]
 public class CoinCountUpdater : MonoBehaviour
 {
-    private static readonly List<CoinCountUpdater> _live = new List<CoinCountUpdater>();
-
-    private void OnEnable()
-    {
-        _live.Add(this);
-        Refresh();
-    }
-
-    private void OnDisable()
-    {
-        _live.Remove(this);
-    }
-
     /// <summary>
-    /// Follows changes that nobody announces (spending, prizes, rewards).
-    /// </summary>
-    private void Update()
-    {
-        Refresh();
-    }
-
-    /// <summary>
-    /// Coins were added from that position: every live label shows the new count.
+    /// Coins were added from that position: every live label shows the new count at once.
     /// </summary>
     public static void CoinsAddedFrom(Vector3 position)
     {
-        foreach (CoinCountUpdater updater in _live.ToArray())
+        foreach (CoinCountUpdater updater in FindObjectsOfType<CoinCountUpdater>())
         {
-            if (updater != null)
-            {
-                updater.Refresh();
-            }
+            updater.Update();
         }
     }
 
-    private void Refresh()
+    /// <summary>
+    /// Follows every change of the count, also those nobody announces (spending, prizes, rewards).
+    /// </summary>
+    private void Update()
     {
         GameManager gman = GameManager.Instance;
         if (gman != null && gman.PlayerData != null)
