@@ -13,11 +13,11 @@ namespace Facebook.Unity
             new List<(string Name, float? Value, string Currency, Dictionary<string, object> Parameters)>();
 
         /// <summary>Logs a purchase of the given amount.</summary>
-        public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null) =>
+        public static void LogPurchase(float logPurchase, string currency, Dictionary<string, object> parameters) =>
             Record("fb_mobile_purchase", logPurchase, currency, parameters);
 
         /// <summary>Logs an app event, with a value to sum if given.</summary>
-        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null) =>
+        public static void LogAppEvent(string logEvent, float? valueToSum, Dictionary<string, object> parameters) =>
             Record(logEvent, valueToSum, null, parameters);
 
         private static void Record(string name, float? value, string currency, Dictionary<string, object> parameters)

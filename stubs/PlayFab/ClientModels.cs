@@ -17,8 +17,6 @@ namespace PlayFab.ClientModels
     {
         /// <summary>The server's id of the player.</summary>
         public string PlayFabId;
-        /// <summary>Whether the login created the account.</summary>
-        public bool NewlyCreated;
     }
 
     /// <summary>Asks for title-wide key/value data.</summary>

@@ -69,7 +69,6 @@ namespace PlayFab
             {
                 return (null, Error(PlayFabErrorCode.InvalidParams, "CustomId is required"));
             }
-            bool created = false;
             if (!_accounts.TryGetValue(customId, out var playFabId))
             {
                 if (!createAccount)
@@ -78,10 +77,9 @@ namespace PlayFab
                 }
                 playFabId = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant();
                 _accounts[customId] = playFabId;
-                created = true;
             }
             LoggedInPlayFabId = playFabId;
-            return (new LoginResult { PlayFabId = playFabId, NewlyCreated = created }, null);
+            return (new LoginResult { PlayFabId = playFabId }, null);
         }
 
         internal static (GetTitleDataResult, PlayFabError) TitleData(List<string> keys)

@@ -27,7 +27,7 @@ public class LocalNotificationAndroid
 
     /// <summary>Schedules a notification <paramref name="delaySeconds"/> from now, replacing one with the same id.</summary>
     public static void SendNotification(int id, long delaySeconds, string title, string message, Color32 bgColor,
-        bool sound = true, bool vibrate = true, bool lights = true, string bigIcon = "")
+        bool sound, bool vibrate, bool lights, string bigIcon)
     {
         Scheduled.RemoveAll(n => n.Id == id);
         Scheduled.Add(new Notification { Id = id, DelaySeconds = delaySeconds, Title = title, Message = message });

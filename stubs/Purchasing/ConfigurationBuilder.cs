@@ -27,7 +27,7 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>Store-specific ids of one product: store name to id.</summary>
-    public class IDs : IEnumerable<KeyValuePair<string, string>>
+    public class IDs : IEnumerable
     {
         private readonly Dictionary<string, string> _byStore = new Dictionary<string, string>();
 
@@ -44,9 +44,7 @@ namespace UnityEngine.Purchasing
         public string ForStore(string store) => _byStore.TryGetValue(store, out var id) ? id : null;
 
         /// <summary>The pairs store name, id.</summary>
-        public IEnumerator<KeyValuePair<string, string>> GetEnumerator() => _byStore.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public IEnumerator GetEnumerator() => _byStore.GetEnumerator();
     }
 
     /// <summary>Collects the products to declare to the store.</summary>
@@ -54,19 +52,15 @@ namespace UnityEngine.Purchasing
     {
         private readonly List<ProductDefinition> _products = new List<ProductDefinition>();
 
-        private ConfigurationBuilder(IPurchasingModule module)
+        private ConfigurationBuilder()
         {
-            this.module = module;
         }
-
-        /// <summary>The module the builder was made for.</summary>
-        public IPurchasingModule module { get; }
 
         /// <summary>The declared products, one per id.</summary>
         public IReadOnlyList<ProductDefinition> products => _products;
 
         /// <summary>A new builder for <paramref name="module"/>.</summary>
-        public static ConfigurationBuilder Instance(IPurchasingModule module) => new ConfigurationBuilder(module);
+        public static ConfigurationBuilder Instance(IPurchasingModule module) => new ConfigurationBuilder();
 
         /// <summary>Declares a product; its store id is the Google Play one if given, else <paramref name="id"/>. A repeated id is ignored.</summary>
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs = null)

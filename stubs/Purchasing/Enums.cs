@@ -11,7 +11,6 @@ namespace UnityEngine.Purchasing
     /// <summary>Why the store could not be set up.</summary>
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
         NoProductsAvailable
     }
 

@@ -19,15 +19,11 @@ namespace UnityEngine.Purchasing
             var products = new List<Product>();
             foreach (var definition in builder.products)
             {
-                Product product;
-                if (catalog.TryGetValue(definition.storeSpecificId, out var entry) || catalog.TryGetValue(definition.id, out entry))
+                if (!catalog.TryGetValue(definition.storeSpecificId, out var entry))
                 {
-                    product = new Product(definition, new ProductMetadata(entry.priceString, entry.title, entry.currency, entry.price), true);
+                    catalog.TryGetValue(definition.id, out entry);
                 }
-                else
-                {
-                    product = new Product(definition, new ProductMetadata(null, null, null, 0m), false);
-                }
+                var product = new Product(definition, new ProductMetadata(entry?.priceString, entry?.title, entry?.currency, entry?.price ?? 0m), entry != null);
                 StoreStandIn.RestoreReceipt(product);
                 products.Add(product);
             }

@@ -5,12 +5,6 @@ using System.Linq;
 
 namespace UnityEngine.Analytics
 {
-    /// <summary>The outcome of an analytics call.</summary>
-    public enum AnalyticsResult
-    {
-        Ok
-    }
-
     /// <summary>Custom events and transactions; every call is kept in <see cref="CustomEvents"/> or <see cref="Transactions"/>.</summary>
     public static class Analytics
     {
@@ -22,20 +16,18 @@ namespace UnityEngine.Analytics
             new List<(string ProductId, decimal Amount, string Currency, string Receipt, string Signature)>();
 
         /// <summary>Sends a custom event with its data.</summary>
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             var copy = eventData == null ? new Dictionary<string, object>() : new Dictionary<string, object>(eventData);
             CustomEvents.Add((customEventName, copy));
             Console.WriteLine("[UnityAnalytics] CustomEvent " + customEventName + string.Concat(copy.Select(p => " " + p.Key + "=" + p.Value)));
-            return AnalyticsResult.Ok;
         }
 
         /// <summary>Reports a purchase.</summary>
-        public static AnalyticsResult Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature)
+        public static void Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature)
         {
             Transactions.Add((productId, amount, currency, receiptPurchaseData, signature));
             Console.WriteLine("[UnityAnalytics] Transaction " + productId + " " + amount + " " + currency);
-            return AnalyticsResult.Ok;
         }
     }
 }

@@ -57,9 +57,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Number of keys.</summary>
-        public int length => _keys.Length;
-
         /// <summary>The curve's value at time (0 without keys).</summary>
         public float Evaluate(float time)
         {

@@ -49,8 +49,5 @@ namespace UnityEngine
 
         /// <summary>Where the sprite lies in its texture, in pixels.</summary>
         public Rect rect { get; }
-
-        /// <summary>The texture the sprite comes from (null in the stand-in unless set).</summary>
-        public Texture texture { get; set; }
     }
 }

@@ -29,9 +29,6 @@ namespace UnityEngine
 
         /// <summary>Path of the menu entry.</summary>
         public string menuName { get; set; }
-
-        /// <summary>Position of the entry in the menu.</summary>
-        public int order { get; set; }
     }
 
     /// <summary>Components that AddComponent adds first when the object lacks them.</summary>

@@ -12,24 +12,9 @@ namespace UnityEngine
         /// <summary>The game object's transform.</summary>
         public Transform transform => gameObject.transform;
 
-        /// <summary>The game object's tag.</summary>
-        public string tag
-        {
-            get => gameObject.tag;
-            set => gameObject.tag = value;
-        }
-
-        /// <summary>True when the game object's tag matches.</summary>
-        public bool CompareTag(string tag) => gameObject.tag == tag;
 
         /// <summary>The first component of the type on the same object; null when none.</summary>
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-        /// <summary>The first component of the type on the same object; null when none.</summary>
-        public Component GetComponent(System.Type type) => gameObject.GetComponent(type);
-
-        /// <summary>All components of the type on the same object.</summary>
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 
         /// <summary>The first component of the type on the object or its children (active ones unless includeInactive).</summary>
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
@@ -121,15 +106,6 @@ namespace UnityEngine
 
         /// <summary>Cancels every pending Invoke of this behaviour.</summary>
         public void CancelInvoke() => Host.Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this));
-
-        /// <summary>Cancels the pending Invokes of the named method.</summary>
-        public void CancelInvoke(string methodName) => Host.Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this) && i.Method == methodName);
-
-        /// <summary>True while an Invoke of the named method is pending.</summary>
-        public bool IsInvoking(string methodName) => Host.Invokes.Exists(i => ReferenceEquals(i.Owner, this) && i.Method == methodName);
-
-        /// <summary>True while any Invoke of this behaviour is pending.</summary>
-        public bool IsInvoking() => Host.Invokes.Exists(i => ReferenceEquals(i.Owner, this));
 
         #endregion
     }

@@ -5,13 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>Base of the objects a coroutine can yield to wait.</summary>
-    public class YieldInstruction
-    {
-    }
-
     /// <summary>Waits the given game time (scaled by Time.timeScale).</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -20,7 +15,7 @@ namespace UnityEngine
     }
 
     /// <summary>A running coroutine: returned by StartCoroutine; yielding it waits until it ends.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;

@@ -8,13 +8,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelfRaw = true;
         internal bool keepOnLoad;
-
-        /// <summary>Creates an active root object named "New Game Object".</summary>
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         /// <summary>Creates an active root object.</summary>
         public GameObject(string name)
@@ -24,12 +18,6 @@ namespace UnityEngine
             Attach(transform);
             Host.Objects.Add(this);
             Host.Roots.Add(transform);
-        }
-
-        /// <summary>Creates an active root object and adds the given components.</summary>
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type type in components) AddComponent(type);
         }
 
         /// <summary>The object's transform (always a RectTransform in this stand-in).</summary>
@@ -42,22 +30,19 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
 
         /// <summary>The object's own active flag.</summary>
-        public bool activeSelf => activeSelfRaw;
+        public bool activeSelf { get; internal set; } = true;
 
         /// <summary>Active itself and all its parents.</summary>
         public bool activeInHierarchy =>
-            activeSelfRaw && !destroyed && (transform._parent == null || transform._parent.gameObject.activeInHierarchy);
+            activeSelf && !destroyed && (transform._parent == null || transform._parent.gameObject.activeInHierarchy);
 
         /// <summary>Sets the active flag; the behaviours in the tree get Awake, OnEnable or OnDisable as the state changes.</summary>
         public void SetActive(bool value)
         {
-            if (activeSelfRaw == value || destroyed) return;
-            activeSelfRaw = value;
+            if (activeSelf == value || destroyed) return;
+            activeSelf = value;
             Host.RefreshTree(this);
         }
-
-        /// <summary>True when the tag matches.</summary>
-        public bool CompareTag(string tag) => this.tag == tag;
 
         /// <summary>The first active object with the tag, in creation order; null when none.</summary>
         public static GameObject FindGameObjectWithTag(string tag)

@@ -81,8 +81,8 @@ namespace UnityEngine
         }
 
         /// <summary>Destroys every object (those kept across scenes too), drops coroutines, Invokes, EndOfFrame and
-        /// sceneLoaded subscribers, the opened URLs and the quit request, re-reads PlayerPrefs on next use, and resets
-        /// Time: a fresh engine for the next scene.</summary>
+        /// sceneLoaded subscribers and the quit request, re-reads PlayerPrefs on next use, and resets Time: a fresh
+        /// engine for the next scene.</summary>
         public static void Reset()
         {
             for (int pass = 0; pass < 10 && Roots.Count > 0; pass++)
@@ -101,7 +101,7 @@ namespace UnityEngine
             EndOfFrame = null;
             SceneManager.ResetScenes();
             Time.ResetTime();
-            Application.ResetRequests();
+            Application.QuitRequested = false;
             PlayerPrefs.Reload();
             Exceptions.Clear();
         }
@@ -279,9 +279,6 @@ namespace UnityEngine
         /// <summary>Seconds of game time since the last Reset.</summary>
         public static float time => (float)timeAsDouble;
 
-        /// <summary>Unscaled seconds since the last Reset.</summary>
-        public static float unscaledTime { get; private set; }
-
         /// <summary>The game time the current frame advanced by (scaled by timeScale).</summary>
         public static float deltaTime { get; private set; }
 
@@ -298,7 +295,6 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = delta;
-            unscaledTime += delta;
             deltaTime = delta * timeScale;
             timeAsDouble += deltaTime;
         }
@@ -306,7 +302,6 @@ namespace UnityEngine
         internal static void ResetTime()
         {
             timeAsDouble = 0;
-            unscaledTime = 0;
             deltaTime = 0;
             unscaledDeltaTime = 0;
             timeScale = 1f;

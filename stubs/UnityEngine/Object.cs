@@ -129,7 +129,7 @@ namespace UnityEngine
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null)
             {
-                var asset = (Object)CloneShallow(original);
+                var asset = (Object)MemberwiseCloneMethod.Invoke(original, null);
                 asset._name = original.name + "(Clone)";
                 return asset;
             }
@@ -154,8 +154,6 @@ namespace UnityEngine
             return map[original] as Object;
         }
 
-        private static object CloneShallow(object obj) => MemberwiseCloneMethod.Invoke(obj, null);
-
         private static readonly MethodInfo MemberwiseCloneMethod =
             typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
@@ -163,7 +161,7 @@ namespace UnityEngine
             List<KeyValuePair<Component, Component>> pairs)
         {
             var go = new GameObject(src.name) { tag = src.tag };
-            go.activeSelfRaw = src.activeSelf;
+            go.activeSelf = src.activeSelf;
             map[src] = go;
             map[src.transform] = go.transform;
             go.transform.CopyLocalFrom(src.transform);
@@ -234,8 +232,7 @@ namespace UnityEngine
                 result = copy;
                 return true;
             }
-            if (!type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != EngineAssembly) return false;
-            if (value is IEnumerable && type.Assembly != EngineAssembly) return false;
+            if (type.Assembly != EngineAssembly && (value is IEnumerable || !type.IsDefined(typeof(SerializableAttribute), false))) return false;
             object instance = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
                 ? Activator.CreateInstance(type, true)
                 : RuntimeHelpers.GetUninitializedObject(type);

@@ -14,10 +14,7 @@ namespace UnityEngine.SceneManagement
     public enum LoadSceneMode
     {
         /// <summary>Replaces the current scene.</summary>
-        Single = 0,
-
-        /// <summary>Adds to the current scene.</summary>
-        Additive = 1,
+        Single = 0
     }
 
     /// <summary>Loads scenes: the objects of the old scene go, then sceneLoaded lets the host build the new one.</summary>

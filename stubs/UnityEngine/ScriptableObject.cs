@@ -7,12 +7,9 @@ namespace UnityEngine
     public class ScriptableObject : Object
     {
         /// <summary>Creates an asset of the type; its Awake and OnEnable run at once.</summary>
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-        /// <summary>Creates an asset of the type; its Awake and OnEnable run at once.</summary>
-        public static ScriptableObject CreateInstance(Type type)
+        public static T CreateInstance<T>() where T : ScriptableObject
         {
-            var asset = (ScriptableObject)Activator.CreateInstance(type, true);
+            var asset = (T)Activator.CreateInstance(typeof(T), true);
             asset._name = string.Empty;
             Host.Send(asset, "Awake");
             Host.Send(asset, "OnEnable");

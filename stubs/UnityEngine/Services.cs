@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -32,32 +31,17 @@ namespace UnityEngine
     /// <summary>The platforms an app can run on (Unity's numbers).</summary>
     public enum RuntimePlatform
     {
-        /// <summary>macOS editor.</summary>
-        OSXEditor = 0,
         /// <summary>macOS player.</summary>
         OSXPlayer = 1,
-        /// <summary>Windows player.</summary>
-        WindowsPlayer = 2,
-        /// <summary>Windows editor.</summary>
-        WindowsEditor = 7,
         /// <summary>iPhone player.</summary>
         IPhonePlayer = 8,
         /// <summary>Android player.</summary>
         Android = 11,
-        /// <summary>Linux player.</summary>
-        LinuxPlayer = 13,
-        /// <summary>Linux editor.</summary>
-        LinuxEditor = 16,
     }
 
     /// <summary>The app: its data folder, platform, links it opens and its quitting.</summary>
     public static class Application
     {
-        private static RuntimePlatform? _platform;
-
-        /// <summary>The URLs OpenURL was asked to open, oldest first.</summary>
-        public static readonly List<string> OpenedUrls = new List<string>();
-
         /// <summary>Set once Quit was called.</summary>
         public static bool QuitRequested { get; set; }
 
@@ -74,34 +58,21 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The platform: PROGRAM_PLATFORM (a RuntimePlatform name), Android by default; settable.</summary>
-        public static RuntimePlatform platform
-        {
-            get => _platform ?? (Enum.TryParse(Environment.GetEnvironmentVariable("PROGRAM_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.Android);
-            set => _platform = value;
-        }
+        /// <summary>The platform: PROGRAM_PLATFORM (a RuntimePlatform name), Android by default.</summary>
+        public static RuntimePlatform platform =>
+            Enum.TryParse(Environment.GetEnvironmentVariable("PROGRAM_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.Android;
 
         /// <summary>The app's version.</summary>
         public static string version => "1.0";
 
-        /// <summary>Opens a link: writes it and records it in OpenedUrls.</summary>
-        public static void OpenURL(string url)
-        {
-            OpenedUrls.Add(url);
-            Console.WriteLine("OpenURL: " + url);
-        }
+        /// <summary>Opens a link: writes it.</summary>
+        public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
 
         /// <summary>Asks the app to end: sets QuitRequested.</summary>
         public static void Quit()
         {
             QuitRequested = true;
             Console.WriteLine("Application.Quit");
-        }
-
-        internal static void ResetRequests()
-        {
-            OpenedUrls.Clear();
-            QuitRequested = false;
         }
     }
 
@@ -111,7 +82,6 @@ namespace UnityEngine
         private sealed class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -136,46 +106,26 @@ namespace UnityEngine
         /// <summary>The string saved under the key, or the default.</summary>
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
-        /// <summary>Saves a string under the key.</summary>
-        public static void SetString(string key, string value) { DeleteKey(key, false); Data.strings[key] = value; Save(); }
+        /// <summary>Saves a string under the key (replacing an int saved there).</summary>
+        public static void SetString(string key, string value) { Data.ints.Remove(key); Data.strings[key] = value; Save(); }
 
         /// <summary>True when anything is saved under the key.</summary>
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-
-        /// <summary>Removes the key.</summary>
-        public static void DeleteKey(string key) => DeleteKey(key, true);
+        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
 
         /// <summary>Writes the file.</summary>
         public static void Save() => File.WriteAllText(Path.Combine(Application.persistentDataPath, "playerprefs.json"), JsonSerializer.Serialize(Data));
 
         /// <summary>Drops the cache so the file is read again on next use.</summary>
         internal static void Reload() => _store = null;
-
-        private static void DeleteKey(string key, bool save)
-        {
-            Store data = Data;
-            bool removed = data.ints.Remove(key) | data.floats.Remove(key) | data.strings.Remove(key);
-            if (removed && save) Save();
-        }
     }
 
-    /// <summary>A text or binary file loaded from Resources.</summary>
+    /// <summary>A text file loaded from Resources.</summary>
     public class TextAsset : Object
     {
-        private readonly byte[] _bytes;
+        internal TextAsset(string text) { this.text = text; }
 
-        /// <summary>Creates a text asset holding the text.</summary>
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? string.Empty))
-        {
-        }
-
-        internal TextAsset(byte[] bytes) { _bytes = bytes; }
-
-        /// <summary>The content as UTF-8 text.</summary>
-        public string text => Encoding.UTF8.GetString(_bytes);
-
-        /// <summary>The raw content.</summary>
-        public byte[] bytes => (byte[])_bytes.Clone();
+        /// <summary>The content as text.</summary>
+        public string text { get; }
 
         /// <summary>The text.</summary>
         public override string ToString() => text;
@@ -186,16 +136,13 @@ namespace UnityEngine
     {
         private static readonly Dictionary<(string, Type), Object> Loaded = new Dictionary<(string, Type), Object>();
 
-        /// <summary>The folder read from: AppContext.BaseDirectory + "Resources".</summary>
-        public static string Folder => Path.Combine(AppContext.BaseDirectory, "Resources");
-
-        /// <summary>A Sprite from path + ".png" (size from the PNG header), or a TextAsset from path + ".txt", ".json"
-        /// or ".bytes"; null when no such file exists. The same path answers the same object.</summary>
+        /// <summary>A Sprite from path + ".png" (size from the PNG header), or a TextAsset from path + ".txt" or ".json";
+        /// null when no such file exists. The same path answers the same object.</summary>
         public static T Load<T>(string path) where T : Object
         {
             if (Loaded.TryGetValue((path, typeof(T)), out Object cached) && cached) return (T)cached;
             Object asset = null;
-            string file = Path.Combine(Folder, path);
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
             string name = Path.GetFileName(path);
             if (typeof(T).IsAssignableFrom(typeof(Sprite)) && File.Exists(file + ".png"))
             {
@@ -204,10 +151,10 @@ namespace UnityEngine
             }
             if (asset == null && typeof(T).IsAssignableFrom(typeof(TextAsset)))
             {
-                foreach (string extension in new[] { ".txt", ".json", ".bytes" })
+                foreach (string extension in new[] { ".txt", ".json" })
                 {
                     if (!File.Exists(file + extension)) continue;
-                    asset = new TextAsset(File.ReadAllBytes(file + extension)) { name = name };
+                    asset = new TextAsset(File.ReadAllText(file + extension)) { name = name };
                     break;
                 }
             }
@@ -247,13 +194,13 @@ namespace UnityEngine
         public static float value => _random.Next(0, (1 << 24) + 1) / (float)(1 << 24);
     }
 
-    /// <summary>The screen's size in pixels; settable, 1080 x 1920 by default.</summary>
+    /// <summary>The screen's size in pixels: 1080 x 1920.</summary>
     public static class Screen
     {
         /// <summary>Width in pixels.</summary>
-        public static int width { get; set; } = 1080;
+        public static int width { get; } = 1080;
 
         /// <summary>Height in pixels.</summary>
-        public static int height { get; set; } = 1920;
+        public static int height { get; } = 1920;
     }
 }

@@ -1,18 +1,15 @@
 // Stand-in for the Unity engine (UnityEngine): Transform (the scene tree, position, scale, rotation) and RectTransform.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     /// <summary>Place of an object in the tree and in space. Positions go through the parents' translation and scale;
     /// rotations add up as Euler angles and do not turn positions.</summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();
-        private Vector3 _localPosition;
         private Vector3 _localEuler;
-        private Vector3 _localScale = Vector3.one;
 
         internal Transform()
         {
@@ -35,9 +32,6 @@ namespace UnityEngine
 
         /// <summary>The child at the index, in sibling order.</summary>
         public Transform GetChild(int index) => _children[index];
-
-        /// <summary>Sets the parent, keeping the world position.</summary>
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         /// <summary>Sets the parent (null: a root); worldPositionStays keeps the world position, scale and rotation,
         /// otherwise the local ones are kept. The moved tree gets OnEnable/OnDisable as its activity changes.</summary>
@@ -65,7 +59,7 @@ namespace UnityEngine
             if (!worldPositionStays) return;
             position = worldPosition;
             Vector3 parentScale = parent == null ? Vector3.one : parent.lossyScale;
-            _localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+            localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
             eulerAngles = worldEuler;
         }
 
@@ -113,36 +107,25 @@ namespace UnityEngine
             return current;
         }
 
-        /// <summary>Enumerates the children (a snapshot).</summary>
-        public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
-
         #endregion
 
         #region Space
 
         /// <summary>Position relative to the parent.</summary>
-        public Vector3 localPosition
-        {
-            get => _localPosition;
-            set => _localPosition = value;
-        }
+        public Vector3 localPosition { get; set; }
 
         /// <summary>Position in the world, through the parents' translation and scale.</summary>
         public Vector3 position
         {
-            get => _parent == null ? _localPosition : _parent.TransformPoint(_localPosition);
-            set => _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
+            get => _parent == null ? localPosition : _parent.TransformPoint(localPosition);
+            set => localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
         }
 
         /// <summary>Scale relative to the parent.</summary>
-        public Vector3 localScale
-        {
-            get => _localScale;
-            set => _localScale = value;
-        }
+        public Vector3 localScale { get; set; } = Vector3.one;
 
         /// <summary>Scale in the world: the product of the scales up the chain.</summary>
-        public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
+        public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 
         /// <summary>Rotation in the world: the Euler angles summed up the chain.</summary>
         public Vector3 eulerAngles
@@ -179,15 +162,15 @@ namespace UnityEngine
         /// <summary>Copies the local placement (and a RectTransform's layout) from another transform.</summary>
         internal virtual void CopyLocalFrom(Transform other)
         {
-            _localPosition = other._localPosition;
+            localPosition = other.localPosition;
             _localEuler = other._localEuler;
-            _localScale = other._localScale;
+            localScale = other.localScale;
         }
 
         #endregion
     }
 
-    /// <summary>The transform of a UI object: a rectangle sized by sizeDelta around a pivot, anchored to its parent.</summary>
+    /// <summary>The transform of a UI object: a rectangle sized by sizeDelta around its centre, anchored to its parent.</summary>
     public sealed class RectTransform : Transform
     {
         internal RectTransform()
@@ -203,10 +186,7 @@ namespace UnityEngine
         /// <summary>Upper-right anchor, as a fraction of the parent's rectangle.</summary>
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 
-        /// <summary>The point the rectangle is placed by, as a fraction of its size.</summary>
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-
-        /// <summary>The pivot's position (the x and y of localPosition).</summary>
+        /// <summary>The centre's position (the x and y of localPosition).</summary>
         public Vector2 anchoredPosition
         {
             get => new Vector2(localPosition.x, localPosition.y);
@@ -216,35 +196,35 @@ namespace UnityEngine
         /// <summary>The lower-left corner relative to the lower-left anchor.</summary>
         public Vector2 offsetMin
         {
-            get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
+            get => anchoredPosition - sizeDelta * 0.5f;
             set
             {
                 Vector2 offset = value - offsetMin;
                 sizeDelta -= offset;
-                anchoredPosition += Vector2.Scale(offset, Vector2.one - pivot);
+                anchoredPosition += offset * 0.5f;
             }
         }
 
         /// <summary>The upper-right corner relative to the upper-right anchor.</summary>
         public Vector2 offsetMax
         {
-            get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
+            get => anchoredPosition + sizeDelta * 0.5f;
             set
             {
                 Vector2 offset = value - offsetMax;
                 sizeDelta += offset;
-                anchoredPosition += Vector2.Scale(offset, pivot);
+                anchoredPosition += offset * 0.5f;
             }
         }
 
-        /// <summary>The rectangle in local space, around the pivot: sizeDelta plus the anchors' span of the parent's rectangle.</summary>
+        /// <summary>The rectangle in local space, around the centre: sizeDelta plus the anchors' span of the parent's rectangle.</summary>
         public Rect rect
         {
             get
             {
                 Vector2 parentSize = _parent is RectTransform p ? new Vector2(p.rect.width, p.rect.height) : Vector2.zero;
                 Vector2 size = sizeDelta + Vector2.Scale(anchorMax - anchorMin, parentSize);
-                return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
+                return new Rect(-size.x / 2f, -size.y / 2f, size.x, size.y);
             }
         }
 
@@ -255,7 +235,6 @@ namespace UnityEngine
             sizeDelta = r.sizeDelta;
             anchorMin = r.anchorMin;
             anchorMax = r.anchorMax;
-            pivot = r.pivot;
         }
     }
 }
