@@ -19,12 +19,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public static class Commands
 {
-    /// <summary>
-    /// The path prefix under which call makes a new dialog: "Dialogs/OkDialog" is
-    /// DialogManager.Instance.GetDialog&lt;OkDialog&gt;().
-    /// </summary>
-    public const string DialogPrefix = "Dialogs/";
-
     private static object _last;
 
     /// <summary>
@@ -37,7 +31,7 @@ public static class Commands
         Console.SetOut(new Tee(console, captured));
         try
         {
-            List<string> words = Regex.Matches(line ?? "", "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToList();
+            List<string> words = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToList();
             Execute(words);
         }
         catch (Exception e)
@@ -129,15 +123,15 @@ public static class Commands
         {
             member = second != null && second.Contains('.') ? second : throw new ArgumentException("call PATH Component.Method [ARGS] or call Type.Method [ARGS]");
             string component = second.Substring(0, second.LastIndexOf('.'));
-            if (first.StartsWith(DialogPrefix))
+            if (first.StartsWith("Dialogs/"))
             {
-                type = FindType(first.Substring(DialogPrefix.Length));
+                type = FindType(first.Substring("Dialogs/".Length));
                 getTarget = () => typeof(DialogManager).GetMethod("GetDialog").MakeGenericMethod(type).Invoke(DialogManager.Instance, null);
             }
             else
             {
                 GameObject go = Target(first);
-                target = component == "GameObject" ? go : go.GetComponents<Component>().FirstOrDefault(c => Names(c.GetType()).Contains(component));
+                target = component == "GameObject" ? go : go.GetComponent(FindType(component));
                 type = target?.GetType() ?? throw new ArgumentException(first + " has no " + component);
             }
         }
@@ -154,31 +148,33 @@ public static class Commands
     private static void Show(GameObject go, int depth)
     {
         StringBuilder line = new StringBuilder(new string(' ', depth * 2)).Append(go.name);
+        if (!go.activeInHierarchy)
+        {
+            Console.WriteLine(line.Append(" (inactive)"));
+            return;
+        }
         Text text = go.GetComponent<Text>();
         Image image = go.GetComponent<Image>();
         Button button = go.GetComponent<Button>();
-        if (!go.activeInHierarchy)
-        {
-            line.Append(" (inactive)");
-        }
-        else if (text != null && text.text.Length > 0)
+        if (text != null && text.text.Length > 0)
         {
             line.Append(" \"").Append(text.text).Append('"');
         }
-        if (go.activeInHierarchy && image != null && image.enabled && image.sprite != null)
+        if (image != null && image.enabled && image.sprite != null)
         {
             line.Append(" <").Append(image.sprite.name).Append('>');
         }
-        if (go.activeInHierarchy && button != null)
+        if (button != null)
         {
             line.Append(button.enabled && button.IsInteractable() ? " [button]" : " [button, not interactable]");
         }
         Console.WriteLine(line);
-        for (int i = 0; go.activeInHierarchy && i < go.transform.childCount; i++)
+        for (int i = 0; i < go.transform.childCount; i++)
         {
-            if (go.transform.GetChild(i).gameObject.activeSelf)
+            GameObject child = go.transform.GetChild(i).gameObject;
+            if (child.activeSelf)
             {
-                Show(go.transform.GetChild(i).gameObject, depth + 1);
+                Show(child, depth + 1);
             }
         }
     }
@@ -219,7 +215,7 @@ public static class Commands
     /// </summary>
     public static void Invoke(Object target, string method, string[] args)
     {
-        MethodInfo bound = Bind(target.GetType(), false, method, args ?? new string[0], out object[] values);
+        MethodInfo bound = Bind(target.GetType(), false, method, args, out object[] values);
         bound.Invoke(bound.IsStatic ? null : target, values);
     }
 
@@ -246,17 +242,16 @@ public static class Commands
         }
         else if (type.IsArray)
         {
-            object[] items = new object[0];
-            foreach (string item in text.Split(','))
+            string[] items = text.Split(',');
+            Array array = Array.CreateInstance(type.GetElementType(), items.Length);
+            for (int i = 0; i < items.Length; i++)
             {
-                if (!TryParse(item, type.GetElementType(), out object parsed))
+                if (!TryParse(items[i], type.GetElementType(), out object item))
                 {
                     return false;
                 }
-                items = items.Append(parsed).ToArray();
+                array.SetValue(item, i);
             }
-            Array array = Array.CreateInstance(type.GetElementType(), items.Length);
-            Array.Copy(items, array, items.Length);
             value = array;
         }
         else if (typeof(Object).IsAssignableFrom(type))
@@ -279,16 +274,8 @@ public static class Commands
 
     private static Type FindType(string name)
     {
-        return new[] { typeof(GameManager).Assembly, typeof(GameObject).Assembly, typeof(Commands).Assembly }.SelectMany(a => a.GetTypes())
+        return new[] { typeof(GameManager).Assembly, typeof(GameObject).Assembly }.SelectMany(a => a.GetTypes())
             .FirstOrDefault(t => t.FullName == name || t.Name == name) ?? throw new ArgumentException("no type " + name);
-    }
-
-    private static IEnumerable<string> Names(Type type)
-    {
-        for (; type != null; type = type.BaseType)
-        {
-            yield return type.Name;
-        }
     }
 
     #endregion
@@ -349,7 +336,7 @@ public static class Commands
 /// </summary>
 public class InputModule : MonoBehaviour
 {
-    private static readonly Queue<Action> _pending = new Queue<Action>();
+    private static Action _pending;
     private static InputModule _live;
 
     /// <summary>
@@ -363,16 +350,14 @@ public class InputModule : MonoBehaviour
             DontDestroyOnLoad(go);
             _live = go.AddComponent<InputModule>();
         }
-        _pending.Clear();
-        _pending.Enqueue(input);
+        _pending = input;
         Host.RunFrame(1f / 60f);
     }
 
     private void Update()
     {
-        while (_pending.Count > 0)
-        {
-            _pending.Dequeue()();
-        }
+        Action input = _pending;
+        _pending = null;
+        input?.Invoke();
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using static SceneHelpers;
 
 /// <summary>
@@ -27,7 +26,7 @@ public static class GameScene
     /// <summary>
     /// Builds the Game scene (inactive), sets the serialized fields, then activates it.
     /// </summary>
-    public static void Build()
+    private static void Build()
     {
         GameObject ui = Root("GameCanvas");
         GameUI gameUI = ui.AddComponent<GameUI>();

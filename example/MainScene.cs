@@ -65,9 +65,6 @@ public static class MainScene
         GameObject go = Root("GameManager");
         GameManager gman = go.AddComponent<GameManager>();
         gman.kothChallengeManager.challenges.AddRange(MainSceneContent.Koth());
-        gman.CrosspromoTitle = "Try our racing game";
-        gman.CrosspromoARTitle = "Try our AR game";
-        gman.CrossPromoLinks["AR"] = "https://example.com/ar-game";
         Set(gman, "_helmets", new[]
         {
             new GameManager.HelmetData { id = 1, unlockedBy = Utils.UnlockedBy.SlotMachine },
@@ -119,7 +116,7 @@ public static class MainScene
         GameObject cards = Make(main, "Cards", typeof(ScrollRect));
         CardCarousel carousel = Add<CardCarousel>(cards, "Carousel");
         Make(carousel.gameObject, "NewEmptyCard");
-        foreach (Utils.SportsType sport in MainSceneContent.Sports)
+        foreach (Utils.SportsType sport in new[] { Utils.SportsType.Football, Utils.SportsType.Icehockey })
         {
             GameObject card = Make(carousel.gameObject, sport.ToString(), typeof(Image), typeof(Button), typeof(CardCarouselItem));
             Set(card.GetComponent<CardCarouselItem>(), "sType", sport);
@@ -136,7 +133,7 @@ public static class MainScene
         Set(ticketScript, "unclaimedBadge", badge, "unclaimedLabel", Label(badge, "Count", "0"));
         badge.SetActive(false);
         Button(main, "KingOfTheHillButton", menu, "OnClickKingOfTheHill");
-        Button achievements = Button(main, "AchievementsButton", menu, "OnClickAchievements");
+        Button(main, "AchievementsButton", menu, "OnClickAchievements");
         Button(main, "FacebookButton", menu, "OnClickFacebook");
         Button(main, "LikeButton", menu, "FacebookLikeClicked");
         Button(main, "EveryplayButton", menu, "OnClickEveryplay");
@@ -150,10 +147,8 @@ public static class MainScene
         GameObject fade = Make(main, "FadeScreen", typeof(Image));
         fade.SetActive(false);
 
-        Set(menu, "CardCarousel", carousel, "VSButton", vs, "DailyTicketsButton", tickets, "animatedFromBottom", bar.transform,
-            "achievementButton", achievements, "achievementImageIOS", Art("achievements_ios"),
-            "BobbleheadUI", MainSceneContent.Bobblehead(canvas), "CardCarouselContainer", cards, "FadeScreen", fade,
-            "ButtonShowUpAnimation", AnimationCurve.EaseInOut(0, 0, 1, 1));
+        Set(menu, "CardCarousel", carousel, "VSButton", vs, "DailyTicketsButton", tickets, "BobbleheadUI", MainSceneContent.Bobblehead(canvas),
+            "CardCarouselContainer", cards, "FadeScreen", fade, "ButtonShowUpAnimation", AnimationCurve.EaseInOut(0, 0, 1, 1));
     }
 
     private static void Progression(GameObject canvas, GameObject prefabs)
@@ -170,7 +165,7 @@ public static class MainScene
         Set(video, "_videoButton", Button(video.gameObject, "VideoButton"));
         Set(popup.GetComponent<NewProgressionMissionPopup>(), "Background", Make(popup, "Background", typeof(Image)),
             "Title", Label(popup, "Title", "").gameObject, "Description", Label(popup, "Description", "").gameObject,
-            "Requirements", Make(popup, "Requirements"), "Header", Add<Image>(popup, "Header"),
+            "Header", Add<Image>(popup, "Header"),
             "Cost", Label(popup, "Cost", "").gameObject, "QueryObject", video);
         popup.SetActive(false);
 
@@ -186,7 +181,6 @@ public static class MainScene
             "ScrollRect", view.GetComponent<ScrollRect>(), "MissionPopup", popup, "NextMissionButton", next.gameObject,
             "PlayButton", play.gameObject, "UnlockButton", unlock.gameObject, "UnlockCost", Label(unlock.gameObject, "Cost", ""),
             "NodeZoomLocation", zoom, "WeldingSpotObject", Make(prefabs, "WeldingSpot", typeof(Image)), "Header", Art("mission_header"),
-            "MissionPopupAppearCurve", AnimationCurve.EaseInOut(0, 0, 1, 1),
         };
         MainSceneContent.Trees(view, shared);
     }

@@ -15,11 +15,6 @@ using SettingType = SportsMissionSettingType;
 /// </summary>
 public static class MainSceneContent
 {
-    /// <summary>
-    /// The sports with a card and a mission tree.
-    /// </summary>
-    public static readonly Utils.SportsType[] Sports = { Utils.SportsType.Football, Utils.SportsType.Icehockey };
-
     #region Managers
 
     /// <summary>
@@ -194,8 +189,7 @@ public static class MainSceneContent
             template.SetActive(false);
             templates.Add(new BobbleheadMessageUI { MessageObject = template, MessageType = type });
         }
-        return Set(bobblehead, "MessageTemplates", templates, "ShowCurve", AnimationCurve.EaseInOut(0, 0, 1, 1),
-            "HideCurve", AnimationCurve.EaseInOut(0, 0, 1, 1), "MessageContainer", container);
+        return Set(bobblehead, "MessageTemplates", templates, "ShowCurve", AnimationCurve.EaseInOut(0, 0, 1, 1), "MessageContainer", container);
     }
 
     /// <summary>
@@ -340,7 +334,7 @@ public static class MainSceneContent
     /// The dialog prefabs (one per Dialog type, kept under the inactive prefabs root), each with
     /// the children its script needs and a fade in and out of its DialogElement.
     /// </summary>
-    public static Dialog[] Dialogs(GameObject prefabs, CanvasScaler scaler)
+    public static List<Dialog> Dialogs(GameObject prefabs, CanvasScaler scaler)
     {
         List<Dialog> dialogs = new List<Dialog>();
         SkinpartSlotCamera slotCamera = Add<SkinpartSlotCamera>(prefabs, "SlotCamera");
@@ -392,7 +386,7 @@ public static class MainSceneContent
         TicketPackDialog ticketPacks = New<TicketPackDialog>(out w, "Ticket packs", false);
         Button(w, "CloseButton", ticketPacks, "OnClickClose");
         Set(New<UpgradePointGainedDialog>(out w, "Upgrade points!"), "CarThumbnail", Make(w, "Thumbnail", typeof(Image)));
-        return dialogs.ToArray();
+        return dialogs;
     }
 
     private static void YesNo(GameObject window)
