@@ -53,12 +53,13 @@ public static class MainSceneContent
         };
         tips[1].Image = Art("whats_new");
         tips[4].DescriptionReplacements = new[] { "20" };
-        // First-time-flow steps with a Next button are those no script moves on (a match result, the end).
-        List<BobbleheadMessage> steps = Enumerable.Range(0, 10).Select(phase => new BobbleheadMessage
+        // First-time-flow steps with a Next button are those no script moves on; the last one ends the flow.
+        int[] withNext = { 3, 4, 9, 10, 11, 12, 13, 14, 18, 19, 21 };
+        List<BobbleheadMessage> steps = Enumerable.Range(0, 22).Select(phase => new BobbleheadMessage
         {
             Id = phase, MessageType = MessageType.FirstTimeFlow, Title = string.Empty, Description = "ftf_" + phase,
-            ParameterData1 = phase == 2 || phase == 3 || phase == 4 || phase == 9 ? "button" : null,
-            ParameterData2 = phase == 3 ? "tickets" : phase == 9 ? "end" : null,
+            ParameterData1 = withNext.Contains(phase) ? "button" : null,
+            ParameterData2 = phase == 3 ? "tickets" : phase == 21 ? "end" : null,
         }).ToList();
         Set(managers.GetComponent<NewBobbleheadManager>(), "Messages", tips, "FirstTimeFlowMessages", steps);
 

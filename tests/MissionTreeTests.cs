@@ -5,7 +5,7 @@ using Xunit;
 using Node = Serializer.TreeNodeDataObject;
 
 /// <summary>
-/// The mission tree and King of the Hill: unlocking with tickets and starting a match.
+/// The mission tree and King of the Hill: unlocking with tickets, starting a match and its result.
 /// </summary>
 public class MissionTreeTests
 {
@@ -106,6 +106,67 @@ public class MissionTreeTests
         Assert.Contains(atLoad.level, koth.level);
         Assert.Equal((koth.timer, Utils.GameMode.FootballKoth), (atLoad.timer, atLoad.gameMode));
         Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void WonMissionMatchFinishesItsNodeAndOpensTheNextOnes()
+    {
+        PlayTheFirstMission(true);
+        var data = TestGame.Data;
+        Assert.Equal(Serializer.MissionDataObject.MissionStateEnum.Played, data.MissionStates[101].MissionState);
+        Assert.Equal(Node.NodeStateEnum.Done, data.NodeStates[1].NState);
+        Assert.Equal(Node.NodeStateEnum.Unlockable, data.NodeStates[2].NState);
+        Assert.True(TestGame.Shown(Tree + "Node3/Unlockable"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void LostMissionMatchLeavesTheMissionToPlayAgain()
+    {
+        PlayTheFirstMission(false);
+        var data = TestGame.Data;
+        Assert.Equal(Node.NodeStateEnum.Unlocked, data.NodeStates[1].NState);
+        Assert.Equal(Node.NodeStateEnum.Locked, data.NodeStates[2].NState);
+        TestGame.Click(Tree + "Node1", 2);
+        Assert.True(TestGame.Shown(Screen + "PlayButton"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void KingOfTheHillMatchKeepsTheBestScoreAndThePopupShowsIt()
+    {
+        TestGame.Start();
+        DailyKothChallenge koth = GameManager.Instance.kothChallengeManager.GetKothChallenge();
+        PlayKingOfTheHill(3);
+        PlayKingOfTheHill(koth.scoreIsTime ? 5 : 1);
+        Assert.Equal(3, TestGame.Data.currentKothScore);
+        TestGame.Click("Canvas/MainMenu/KingOfTheHillButton");
+        string shown = SceneHelpers.Find("Canvas/Popups/KingOfTheHill/Price").GetComponent<Text>().text;
+        Assert.Equal(GameManager.Instance.kothChallengeManager.CurrentKothScoreToText(), shown);
+        Assert.NotEqual("-", shown);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    /// <summary>
+    /// A new player plays the Football tree's first mission, the match ends won or lost, and the
+    /// tree is opened again.
+    /// </summary>
+    private static void PlayTheFirstMission(bool won)
+    {
+        TestGame.Start();
+        TestGame.Click("Canvas/MainMenu/Cards/Carousel/Football", 2);
+        SelectAndClick("Node1", "PlayButton");
+        Commands.Run("call GameCanvas GameUI.EndMatch " + won + " 0");
+        TestGame.Frames(2);
+        TestGame.Click("Canvas/MainMenu/Cards/Carousel/Football", 3);
+    }
+
+    private static void PlayKingOfTheHill(int score)
+    {
+        TestGame.Click("Canvas/MainMenu/KingOfTheHillButton");
+        TestGame.Click("Canvas/Popups/KingOfTheHill/OkButton");
+        Commands.Run("call GameCanvas GameUI.EndMatch true " + score);
+        TestGame.Frames(2);
     }
 
     /// <summary>
