@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The example's start: builds the Main scene, then reads commands from standard input, one a
-/// line, until quit, the end of input, or Application.Quit. "--debug" makes a debug build.
+/// line, until quit, the end of input, or Application.Quit, and then quits the game. "--debug"
+/// makes a debug build.
 /// </summary>
 public static class Program
 {
@@ -20,5 +21,6 @@ public static class Program
         {
             Commands.Run(line);
         }
+        Host.Quit();
     }
 }

@@ -232,6 +232,26 @@ public class GameManager : SingletonBase<GameManager>
         }
     }
 
+    /// <summary>
+    /// The app goes to the background: the player leaves, as on quit.
+    /// </summary>
+    private void OnApplicationPause(bool paused)
+    {
+        if (paused)
+        {
+            OnApplicationQuit();
+        }
+    }
+
+    /// <summary>
+    /// The player leaves the game: the notifications are scheduled anew and the game is saved.
+    /// </summary>
+    private void OnApplicationQuit()
+    {
+        NotificationHandler.SetAllNotifications();
+        SaveGameNow();
+    }
+
     #endregion
 
     #region Catalogues

@@ -180,6 +180,9 @@ public class MainMenu2 : MenuScreenBase {
 			_gman.daStoreInfo.updateAvailable = false;
 		}
 
+		MenuHandlerScript.ShowDailyRewardIfDue();
+		NotificationHandler.AskNotifications();
+
 		firstTimeSinceSceneLoaded = false;
 		// Tickets unlock from phase 8 and VS from phase 18. Phase 7 is handled in CheckFTF.
 		if (GameManager.Instance.PlayerData.gamePhase >= 8) {

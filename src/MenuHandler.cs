@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -147,5 +148,25 @@ public class MenuHandler : MonoBehaviour
         }
 
         popup.Show();
+    }
+
+    /// <summary>
+    /// Opens the daily reward popup when the next reward is due and the first-time flow is over:
+    /// moves the reward day on, sets the next reward a day later and saves.
+    /// </summary>
+    public void ShowDailyRewardIfDue()
+    {
+        Serializer.PlayerDataObject data = GameManager.Instance.PlayerData;
+        DateTime now = GameManager.Instance.GetServerOrDeviceTime();
+        if (data.gamePhase < 30 || now < data.nextDailyRewardTime)
+        {
+            return;
+        }
+        data.dailyRewardDay++;
+        data.nextDailyRewardTime = now.AddDays(1);
+        GameManager.Instance.SaveGame();
+        DailyRewardPopup popup = GetComponentInChildren<DailyRewardPopup>(true);
+        popup.Init(data.dailyRewardDay, data.nextDailyRewardTime);
+        popup.gameObject.SetActive(true);
     }
 }

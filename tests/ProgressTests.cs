@@ -53,12 +53,61 @@ public class ProgressTests
     }
 
     [Fact]
+    public void DueDailyRewardOpensAtTheMainMenuOnceAndPaysTheNextDay()
+    {
+        var data = TestGame.Start(d =>
+        {
+            d.dailyRewardDay = 2;
+            d.nextDailyRewardTime = DateTime.Now.AddMinutes(-1);
+        });
+        TestGame.Frames(3);
+        Assert.Equal((3, 400), (data.dailyRewardDay, data.coins));
+        Assert.True(data.nextDailyRewardTime > DateTime.Now.AddHours(23));
+        TestGame.Click(Daily + "CloseButton");
+        TestGame.Click("Canvas/MainMenu/Cards/Carousel/Football");
+        TestGame.Click("Canvas/Progression/BackButton", 3);
+        Assert.False(TestGame.Shown(Daily));
+        Assert.Equal((3, 400), (data.dailyRewardDay, data.coins));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void DailyRewardCoinsAreKeptWhenThePlayerQuitsRightAfter()
+    {
+        TestGame.Start(d => d.nextDailyRewardTime = default(DateTime));
+        TestGame.Frames(1);
+        Host.Quit();
+        var data = TestGame.Restart();
+        Assert.Equal((1, 300), (data.dailyRewardDay, data.coins));
+        Assert.False(TestGame.Shown(Daily));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void NotificationsAreAskedAtTheMainMenuAndScheduledAnewWhenThePlayerLeaves()
+    {
+        TestGame.Start(d =>
+        {
+            d.tickets = 2;
+            d.pushNotificationTurnedDown = default(DateTime);
+        });
+        TestGame.Click("Canvas/Dialogs/NotificationDialog(Clone)/Window/YesButton");
+        Assert.Equal(3600, LocalNotificationAndroid.Scheduled.Min(n => n.DelaySeconds));
+        TestGame.Data.tickets = 4;
+        Host.Quit();
+        Assert.Equal(3, LocalNotificationAndroid.Scheduled.Count);
+        Assert.Equal(1200, LocalNotificationAndroid.Scheduled.Min(n => n.DelaySeconds));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void NotificationsAreAskedAfterTheFirstTimeFlowAndYesSchedulesThemOnce()
     {
         var data = TestGame.Start(d =>
         {
             d.tickets = 2;
             d.FirstTimeFlowDone = false;
+            d.pushNotificationTurnedDown = default(DateTime);
         });
         Assert.False(AskNotifications());
         data.FirstTimeFlowDone = true;
@@ -75,6 +124,7 @@ public class ProgressTests
     public void RefusedNotificationsAreNotAskedAgainWithinFiveDays()
     {
         var data = TestGame.Start();
+        data.pushNotificationTurnedDown = default(DateTime);
         Assert.True(AskNotifications());
         TestGame.Click("Canvas/Dialogs/NotificationDialog(Clone)/Window/NoButton");
         Assert.Empty(LocalNotificationAndroid.Scheduled);

@@ -17,8 +17,9 @@ using Xunit;
 public static class TestGame
 {
     /// <summary>
-    /// A new player at the given first-time-flow phase (30: the flow is done), changed by setup
-    /// before the first frame, then two seconds of frames.
+    /// A new player at the given first-time-flow phase (30: the flow is done), whose daily reward
+    /// is not due and who has just turned notifications down, changed by setup before the first
+    /// frame, then two seconds of frames.
     /// </summary>
     public static Serializer.PlayerDataObject Start(Action<Serializer.PlayerDataObject> setup = null, int phase = 30)
     {
@@ -37,6 +38,8 @@ public static class TestGame
         MainScene.Build();
         Data.gamePhase = phase;
         Data.FirstTimeFlowDone = phase >= 30;
+        Data.nextDailyRewardTime = DateTime.Now.AddDays(1);
+        Data.pushNotificationTurnedDown = DateTime.Now;
         setup?.Invoke(Data);
         Frames(2);
         return Data;

@@ -32,6 +32,14 @@ namespace Serializer
         /// Best score in the current King of the Hill challenge, -1 when none.
         /// </summary>
         public int currentKothScore = -1;
+        /// <summary>
+        /// Day of the last daily reward given, 0 before the first.
+        /// </summary>
+        public int dailyRewardDay;
+        /// <summary>
+        /// When the next daily reward is due.
+        /// </summary>
+        public DateTime nextDailyRewardTime;
 
         #endregion
 

@@ -106,6 +106,13 @@ namespace UnityEngine
             Exceptions.Clear();
         }
 
+        /// <summary>Ends the app as Unity does when it quits: sends OnApplicationQuit to every live behaviour.</summary>
+        public static void Quit()
+        {
+            foreach (Behaviour b in Behaviours.ToArray())
+                if (!b.destroyed && b.awoken) Send(b, "OnApplicationQuit");
+        }
+
         #endregion
 
         #region Lifecycle
