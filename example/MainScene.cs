@@ -25,6 +25,10 @@ public static class MainScene
         SceneManager.sceneLoaded -= GameScene.OnSceneLoaded;
         SceneManager.sceneLoaded += GameScene.OnSceneLoaded;
 
+        GameObject uiCamera = Root("UICamera");
+        uiCamera.AddComponent<Camera>();
+        uiCamera.tag = "UICamera";
+        uiCamera.SetActive(true);
         GameObject prefabs = Root("Prefabs");
         IAPInfo[] products = MainSceneContent.Products();
         GameObject managers = Managers(products);
@@ -49,6 +53,11 @@ public static class MainScene
         Label(machine, "Title", "Prize machine");
         Button(machine, "OddsButton", managers.GetComponent<ContentProvider>(), "CalculateProbabilities");
         Button(machine, "CloseButton", machineMenu, "CloseMenu", "null");
+        ToggledElement info = Add<ToggledElement>(machine, "Info");
+        Label(info.gameObject, "Text", "Spin for cars, arenas, skins, upgrade points and coins.");
+        Button(info.gameObject, "CloseButton", info, "ToggleElement", "false");
+        Button(machine, "InfoButton", info, "ToggleElement", "true");
+        info.gameObject.SetActive(false);
         machine.SetActive(false);
         Button(casino, "PrizeMachineButton", managers.GetComponent<MenuManager>(), "ShowMenu", "Canvas/PrizeMachine");
         Set(managers.GetComponent<MenuManager>(), "_menus", new Menu[] { machineMenu });
@@ -144,7 +153,8 @@ public static class MainScene
         MenuButton(bar, "Bar/CasinoButton", false, Utils.Menus.Casino);
         Set(bar.GetComponent<NavigationBarScript>(), "_bar", bar.transform.Find("Bar").gameObject);
 
-        GameObject fade = Make(main, "FadeScreen", typeof(Image));
+        GameObject fade = Make(main, "FadeScreen", typeof(Image), typeof(Canvas), typeof(FadeScreen));
+        Set(fade.GetComponent<FadeScreen>(), "_background", fade.GetComponent<Image>(), "_easing", AnimationCurve.Linear(0, 0, 1, 1));
         fade.SetActive(false);
 
         Set(menu, "CardCarousel", carousel, "VSButton", vs, "DailyTicketsButton", tickets, "BobbleheadUI", MainSceneContent.Bobblehead(canvas),

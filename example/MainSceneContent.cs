@@ -362,8 +362,10 @@ public static class MainSceneContent
         CoinsPurchasedDialog coins = New<CoinsPurchasedDialog>(out w, "Coins!");
         OnClick(w.transform.Find("CloseButton").gameObject, coins, "OnClickedClose");
         Set(coins, "coinText", Label(w, "Amount", ""), "coinImage", Add<Image>(w, "Coins"), "coinAmountSprites", new[] { Art("coins_pile"), Art("coins_chest") },
-            "spriteCoinAmount", new[] { 200, 1000 });
-        Set(Make(w, "Shine", typeof(CanvasGroup), typeof(AnimatedDialogItemElement)).GetComponent<AnimatedDialogItemElement>(), "_inAnimation", Fade(false));
+            "spriteCoinAmount", new[] { 200, 1000 }, "_inAnimation", Asset<MoveAnimationScriptable>("MoveIn", "_animationLength", 0.25f,
+            "_easing", AnimationCurve.EaseInOut(0, 1, 1, 0), "_endPoint", new Vector3(0, 500, 0)));
+        Set(Make(w, "Shine", typeof(Image), typeof(AnimatedDialogItemElement)).GetComponent<AnimatedDialogItemElement>(), "_inAnimation",
+            Asset<GraphicAlphaFadeAnimationScriptable>("GraphicFadeIn", "_animationLength", 0.25f, "_fadeEasing", AnimationCurve.Linear(0, 0, 1, 1)));
         SkinEditor(New<CustomizeSkinDialog>(out w, null), w, prefabs, slotCamera, scaler);
         New<CustomizeSkinP2Dialog>(out w, "Player 2 outfit");
         New<IAPDialog>(out w, "Store");
@@ -372,7 +374,7 @@ public static class MainSceneContent
         New<NotificationDialog>(out w, "", false);
         YesNo(w);
         New<OkDialog>(out w, "", false);
-        Make(w, "OkButton", typeof(Image), typeof(CloseDialogButton), typeof(PulseButton), typeof(OKButtonScript));
+        Make(w, "OkButton", typeof(Image), typeof(CloseDialogButton), typeof(PulseButton), typeof(OKButtonScript), typeof(ValueDialogButton));
         ProbabilitiesDialog odds = New<ProbabilitiesDialog>(out w, null);
         foreach (string field in new[] { "Title", "Car", "Carprob", "Level", "Levelprob", "Coins50", "Coins50prob", "Coins75", "Coins75prob", "CharProbNotice" }
             .Concat(new[] { "1", "2", "3", "10" }.SelectMany(n => new[] { "UpgradePointsX" + n, "UpgradePointsX" + n + "prob" })))
@@ -411,6 +413,12 @@ public static class MainSceneContent
         GridLayoutGroup grid = Add<GridLayoutGroup>(viewport, "Content");
         grid.cellSize = new Vector2(300, 300);
         grid.spacing = new Vector2(10, 10);
+        NineSliceThis frame = Add<NineSliceThis>(go, "ScrollView/Frame");
+        frame.SliceToThis = (RectTransform)grid.transform;
+        frame.UpperLeft = (RectTransform)Make(frame.gameObject, "UpperLeft", typeof(Image)).transform;
+        frame.UpperRight = (RectTransform)Make(frame.gameObject, "UpperRight", typeof(Image)).transform;
+        frame.LowerRight = (RectTransform)Make(frame.gameObject, "LowerRight", typeof(Image)).transform;
+        frame.LowerLeft = (RectTransform)Make(frame.gameObject, "LowerLeft", typeof(Image)).transform;
         CustomSkinPreviewWindow preview = Add<CustomSkinPreviewWindow>(go, "Preview");
         Set(preview, "_skinPartSlotCameraPrefab", slotCamera, "_previewImage", Add<RawImage>(preview.gameObject, "Image"));
         CharacterPotrait portrait = Add<CharacterPotrait>(go, "Portrait");
@@ -419,7 +427,7 @@ public static class MainSceneContent
         CustomizationMenuActionButtonsController actions = Add<CustomizationMenuActionButtonsController>(go, "ActionButtons");
         Set(actions, "_iapButton", Button(actions.gameObject, "UnlockWithIAP"), "_prizeMachineButton", Button(actions.gameObject, "UnlockWithPrizeMachine"),
             "_upgradeButton", Button(actions.gameObject, "UnlockWithUpgrade"));
-        SkinPartToggleButton part = Make(prefabs, "PartButton", typeof(Image), typeof(SkinPartToggleButton)).GetComponent<SkinPartToggleButton>();
+        SkinPartToggleButton part = Make(prefabs, "PartButton", typeof(Image), typeof(SkinPartToggleButton), typeof(OnClickUp)).GetComponent<SkinPartToggleButton>();
         Set(part, "_thumbnail", Add<RawImage>(part.gameObject, "Thumbnail"), "_lockedMark", Label(part.gameObject, "Locked", "locked").gameObject,
             "_selectedMark", Label(part.gameObject, "Selected", "selected").gameObject);
         Set(menu, "_buttonPrefab", part.gameObject, "_scrollViewBackground", (RectTransform)viewport.transform.parent, "_content", (RectTransform)grid.transform,

@@ -1,5 +1,7 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using NewIAPSetup;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -20,6 +22,7 @@ public class IAPSlot : MonoBehaviour, IPointerUpHandler
     private List<Text> _prices;
 
     private NewIAPShop _shop;
+    private bool _offerRunning;
 
     /// <summary>
     /// Index of the layout's anchor the slot sits on.
@@ -57,6 +60,29 @@ public class IAPSlot : MonoBehaviour, IPointerUpHandler
     void Awake()
     {
         SetElementsEnabled(false);
+    }
+
+    /// <summary>
+    /// A timed offer that ends while the shop is hidden is found by the shop's own check when it
+    /// is shown again, so only an end seen on show is announced.
+    /// </summary>
+    void OnEnable()
+    {
+        _offerRunning = false;
+    }
+
+    /// <summary>
+    /// Announces IAPTimeEnded with the slot's SKU once, when the time of the timed offer it shows
+    /// runs out.
+    /// </summary>
+    void Update()
+    {
+        bool running = IAPManager.Instance.TimeUntilBundleExpires(SlotDataInfo) > TimeSpan.Zero;
+        if (_offerRunning && !running)
+        {
+            SportsEventManager.AddSportsEvent(SportsEvents.IAPTimeEnded, SlotDataInfo);
+        }
+        _offerRunning = running;
     }
 
     /// <summary>

@@ -8,12 +8,13 @@ using UnityEngine;
 
 /// <summary>
 /// Signs the player in to PlayFab with an id kept on the device and reads the title data the
-/// game uses.
+/// game uses: the videos and the store's version.
 /// </summary>
 public class PlayfabManager
 {
     private const string DeviceIdKey = "PlayfabDeviceId";
     private const string YoutubeContentKey = "youtubeContent";
+    private const string StoreVersionKey = "storeVersion";
 
     /// <summary>
     /// Raised once the login has succeeded.
@@ -70,13 +71,18 @@ public class PlayfabManager
         answered = false;
 
         PlayFabClientAPI.GetTitleData(
-            new GetTitleDataRequest { Keys = new List<string> { YoutubeContentKey } },
+            new GetTitleDataRequest { Keys = new List<string> { YoutubeContentKey, StoreVersionKey } },
             (GetTitleDataResult result) =>
             {
                 string json;
                 if (result.Data != null && result.Data.TryGetValue(YoutubeContentKey, out json))
                 {
                     ReadYoutubeContent(json);
+                }
+                string storeVersion;
+                if (result.Data != null && result.Data.TryGetValue(StoreVersionKey, out storeVersion))
+                {
+                    ReadStoreVersion(storeVersion);
                 }
                 answered = true;
             },
@@ -104,6 +110,21 @@ public class PlayfabManager
         }
 
         return PlayerPrefs.GetString(DeviceIdKey);
+    }
+
+    /// <summary>
+    /// The store info says an update is available when the store's version is newer than this
+    /// build's.
+    /// </summary>
+    private void ReadStoreVersion(string storeVersion)
+    {
+        Version store;
+        Version installed;
+        if (Version.TryParse(storeVersion, out store) && Version.TryParse(CurrentBundleVersion.version, out installed) && store > installed)
+        {
+            GameManager.Instance.daStoreInfo.updateAvailable = true;
+            GameManager.Instance.daStoreInfo.currentStoreVersion = storeVersion;
+        }
     }
 
     /// <summary>

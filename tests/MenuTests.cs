@@ -45,6 +45,46 @@ public class MenuTests
     }
 
     [Fact]
+    public void NewerStoreVersionInTheTitleDataShowsTheUpdatePromptOnce()
+    {
+        TestGame.Start();
+        Assert.False(TestGame.Shown("Canvas/Popups/UpdateAvailable"));
+
+        string titleData = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".json");
+        System.IO.File.WriteAllText(titleData, "{\"storeVersion\": \"1.2\"}");
+        TestGame.Start(d => PlayFab.PlayFabStandIn.TitleDataPath = titleData);
+        Assert.True(TestGame.Shown("Canvas/Popups/UpdateAvailable"));
+        Assert.Equal("1.0 → 1.2", SceneHelpers.Find("Canvas/Popups/UpdateAvailable/Description").GetComponent<Text>().text);
+        TestGame.Click("Canvas/Popups/UpdateAvailable/CloseButton");
+        TestGame.Click("Canvas/MainMenu/Cards/Carousel/Football");
+        TestGame.Click("Canvas/Progression/BackButton");
+        Assert.False(TestGame.Shown("Canvas/Popups/UpdateAvailable"));
+        System.IO.File.Delete(titleData);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void FadeScreenReachesItsTargetAlphaAndCallsBackAfterItsDelay()
+    {
+        TestGame.Start();
+        FadeScreen fade = SceneHelpers.Find("Canvas/MainMenu/FadeScreen").GetComponent<FadeScreen>();
+        fade.gameObject.SetActive(true);
+        List<string> calls = new List<string>();
+        fade.Fade(0.5f, 0.5f, 0.25f, () => calls.Add("start"), () => calls.Add("step"), () => calls.Add("complete"));
+        TestGame.Frames(0.2f);
+        Assert.Empty(calls);
+        TestGame.Frames(1);
+        Assert.Equal(("start", "step", "complete"), (calls.First(), calls[1], calls.Last()));
+        Assert.Equal(0.5f, fade.GetComponent<Image>().color.a);
+
+        fade.Fade(0, 0.5f, 0, null, null, () => calls.Add("hidden"));
+        TestGame.Frames(1);
+        Assert.Equal("hidden", calls.Last());
+        Assert.False(fade.gameObject.activeSelf);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void SportCardOpensTheMissionTreeOfItsSport()
     {
         TestGame.Start();

@@ -32,10 +32,10 @@ public class ProgressTests
     [Fact]
     public void DailyRewardOfAFifthDayGivesALockedItemOrCoinsWhenNothingIsLocked()
     {
-        var data = TestGame.Start();
+        var data = TestGame.Start(d => d.openHelmetIds.Add(1));
         OpenDailyReward(10);
         TestGame.Frames(1);
-        Assert.Equal(2, data.openCarIds.Count + data.openLevelIds.Count + data.openHelmetIds.Count);
+        Assert.Equal(3, data.openCarIds.Count + data.openLevelIds.Count + data.openHelmetIds.Count);
         Assert.Equal("You got", SceneHelpers.Find("Canvas/Popups/WinPopup/Header").GetComponent<Text>().text);
         TestGame.Frames(3);
         Assert.False(TestGame.Shown("Canvas/Popups/WinPopup"));

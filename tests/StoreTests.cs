@@ -110,6 +110,19 @@ public class StoreTests
     }
 
     [Fact]
+    public void TimedBundleRunningOutInTheOpenShopFallsBackToAnotherPack()
+    {
+        var data = TestGame.Start(d => d.TimedBundleSeen["sku_starter_bundle"] = System.DateTime.Now.AddMinutes(-1439));
+        TestGame.Click("Canvas/MainMenu/NavigationBar/Bar/ShopButton", 2);
+        Assert.True(TestGame.Shown(Shop + "StarterBundleSlot(Clone)"));
+        data.TimedBundleSeen["sku_starter_bundle"] = System.DateTime.Now.AddMinutes(-1441);
+        TestGame.Frames(2);
+        Assert.Null(SceneHelpers.Find(Shop + "StarterBundleSlot(Clone)"));
+        Assert.True(TestGame.Shown(Shop + "CoinChampionSlot(Clone)"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void BundleSkinAlreadyOwnedIsPaidBackInCoins()
     {
         var data = TestGame.Start(d => d.UnlockedParts.AddRange(new[] { "rookie_racer_goldHelmet", "rookie_racer_goldCar", "rookie_racer_goldEffects" }));

@@ -23,12 +23,17 @@ namespace PlayFab
         /// <summary>The PlayFab id of the signed-in player, or null.</summary>
         public static string LoggedInPlayFabId { get; private set; }
 
-        /// <summary>The title data file's path.</summary>
-        public static string TitleDataPath => Path.Combine(AppContext.BaseDirectory, "playfab-title-data.json");
+        private static readonly string DefaultTitleDataPath = Path.Combine(AppContext.BaseDirectory, "playfab-title-data.json");
 
-        /// <summary>Signs out, forgets accounts, receipts, calls and the answers not given yet.</summary>
+        /// <summary>The title data file's path: playfab-title-data.json beside the program, unless a test points it at
+        /// its own file (Reset points it back).</summary>
+        public static string TitleDataPath { get; set; } = DefaultTitleDataPath;
+
+        /// <summary>Signs out, forgets accounts, receipts, calls and the answers not given yet; the title data is the
+        /// file's again.</summary>
         public static void Reset()
         {
+            TitleDataPath = DefaultTitleDataPath;
             _accounts.Clear();
             UsedReceipts.Clear();
             Calls.Clear();
