@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows rewarded ads. No ad service is linked, so no ad is ever available.
+/// Shows rewarded ads: the plain stand-in for the ad service. No ad service is linked, so no ad
+/// is ever available.
 /// </summary>
 public class AdsHelper : SingletonBase<AdsHelper>
 {

@@ -16,7 +16,8 @@ public class AssetManager : SingletonBase<AssetManager>
     /// </summary>
     public Sprite GetSprite(string name, bool keepLoaded = false)
     {
-        if (_cache.TryGetValue(name, out Sprite cached))
+        Sprite cached;
+        if (_cache.TryGetValue(name, out cached))
         {
             return cached;
         }

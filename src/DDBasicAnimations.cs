@@ -13,7 +13,7 @@ public static class DDBasicAnimations
     private class Runner : MonoBehaviour
     {
         public readonly Dictionary<Transform, KeyValuePair<Coroutine, Vector3>> Scalings =
-            new Dictionary<Transform, KeyValuePair<Coroutine, Vector3>>(ReferenceEqualityComparer.Instance);
+            new Dictionary<Transform, KeyValuePair<Coroutine, Vector3>>();
     }
 
     private static Runner _runner;

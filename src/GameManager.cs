@@ -2,9 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Text.Json;
 using NewIAPSetup;
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
@@ -24,7 +23,6 @@ public class GameManager : SingletonBase<GameManager>
     }
 
     private const string SaveFileName = "playerdata.json";
-    private static readonly JsonSerializerOptions SaveOptions = new JsonSerializerOptions { IncludeFields = true };
 
     #region Serialized Fields
 
@@ -92,20 +90,25 @@ public class GameManager : SingletonBase<GameManager>
     /// <summary>
     /// Whether the achievements service has been prepared.
     /// </summary>
-    public bool achievementsInit => SAM.Initialized;
+    public bool achievementsInit
+    {
+        get { return SAM.Initialized; }
+    }
 
     #endregion
 
     private bool _saveRequested;
 
-    private static string SavePath => Path.Combine(Application.persistentDataPath, SaveFileName);
+    private static string SavePath
+    {
+        get { return Path.Combine(Application.persistentDataPath, SaveFileName); }
+    }
 
     #region Start
 
     protected override void OnAwake()
     {
         DontDestroyOnLoad(gameObject);
-        Host.EndOfFrame += WriteRequestedSave;
         resolutionRatio = (float)Screen.height / Screen.width / (1920f / 1080f);
         FillCatalogues();
         daStoreInfo.updateAvailable = false;
@@ -113,12 +116,6 @@ public class GameManager : SingletonBase<GameManager>
         PlayerData = LoadGame();
         PlayfabManager = new PlayfabManager();
         GetLeaderBoard.LoadScoresFromLeaderboard();
-    }
-
-    protected override void OnDestroy()
-    {
-        Host.EndOfFrame -= WriteRequestedSave;
-        base.OnDestroy();
     }
 
     /// <summary>
@@ -183,17 +180,10 @@ public class GameManager : SingletonBase<GameManager>
     {
         if (File.Exists(SavePath))
         {
-            try
+            Serializer.PlayerDataObject saved = JsonConvert.DeserializeObject<Serializer.PlayerDataObject>(File.ReadAllText(SavePath));
+            if (saved != null)
             {
-                Serializer.PlayerDataObject saved = JsonSerializer.Deserialize<Serializer.PlayerDataObject>(File.ReadAllText(SavePath), SaveOptions);
-                if (saved != null)
-                {
-                    return saved;
-                }
-            }
-            catch (Exception e) when (e is JsonException || e is IOException)
-            {
-                Debug.LogError("The saved game could not be read, starting a new player: " + e.Message);
+                return saved;
             }
         }
         firstTimeInMainMenu = true;
@@ -216,7 +206,7 @@ public class GameManager : SingletonBase<GameManager>
         _saveRequested = false;
         try
         {
-            File.WriteAllText(SavePath, JsonSerializer.Serialize(PlayerData, SaveOptions));
+            File.WriteAllText(SavePath, JsonConvert.SerializeObject(PlayerData));
         }
         catch (IOException e)
         {
@@ -224,7 +214,10 @@ public class GameManager : SingletonBase<GameManager>
         }
     }
 
-    private void WriteRequestedSave()
+    /// <summary>
+    /// Writes the save asked for during the frame, after the frame's updates.
+    /// </summary>
+    private void LateUpdate()
     {
         if (_saveRequested)
         {
@@ -275,13 +268,31 @@ public class GameManager : SingletonBase<GameManager>
         switch (type)
         {
             case Utils.ItemType.Car:
-                locked.UnionWith(_cars.Where(car => car.unlockedBy == unlockedBy).Select(car => car.id));
+                foreach (CarData car in _cars)
+                {
+                    if (car.unlockedBy == unlockedBy)
+                    {
+                        locked.Add(car.id);
+                    }
+                }
                 break;
             case Utils.ItemType.Level:
-                locked.UnionWith(_levels.Where(level => level.unlockedBy == unlockedBy).Select(level => level.id));
+                foreach (Arena level in _levels)
+                {
+                    if (level.unlockedBy == unlockedBy)
+                    {
+                        locked.Add(level.id);
+                    }
+                }
                 break;
             case Utils.ItemType.Helmet:
-                locked.UnionWith(_helmets.Where(helmet => helmet.unlockedBy == unlockedBy).Select(helmet => helmet.id));
+                foreach (HelmetData helmet in _helmets)
+                {
+                    if (helmet.unlockedBy == unlockedBy)
+                    {
+                        locked.Add(helmet.id);
+                    }
+                }
                 break;
         }
         HashSet<int> owned = OwnedItems(type);

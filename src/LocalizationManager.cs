@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Text.Json;
+using SimpleJSON;
 using UnityEngine;
 
 /// <summary>
@@ -30,7 +30,12 @@ public class LocalizationManager : SingletonBase<LocalizationManager>
             Debug.LogWarning("LocalizationManager: no strings for language " + languageCode);
             return;
         }
-        _strings = JsonSerializer.Deserialize<Dictionary<string, string>>(asset.text);
+        JSONNode strings = JSON.Parse(asset.text);
+        _strings = new Dictionary<string, string>();
+        foreach (string key in strings.Keys)
+        {
+            _strings[key] = strings[key];
+        }
         language = languageCode;
     }
 
@@ -39,7 +44,8 @@ public class LocalizationManager : SingletonBase<LocalizationManager>
     /// </summary>
     public string GetString(string key)
     {
-        if (key != null && _strings.TryGetValue(key, out string text))
+        string text;
+        if (key != null && _strings.TryGetValue(key, out text))
         {
             return text;
         }

@@ -20,7 +20,7 @@ public class MenuHandler : MonoBehaviour
 
     /// <summary>
     /// Finds the screens and popups among the children, active or not, and hides the screens
-    /// but the current one. Done again when one is asked for that was not found.
+    /// but the current one.
     /// </summary>
     private void Collect()
     {
@@ -49,10 +49,6 @@ public class MenuHandler : MonoBehaviour
     public void TransitionToNextScreen(Utils.Menus menu)
     {
         MenuScreenBase next;
-        if (_screens == null || !_screens.TryGetValue(menu, out next))
-        {
-            Collect();
-        }
         if (!_screens.TryGetValue(menu, out next))
         {
             Debug.LogError("MenuHandler has no screen " + menu);
@@ -113,10 +109,6 @@ public class MenuHandler : MonoBehaviour
     public Popup GetPopup(Utils.Popups popup)
     {
         Popup found;
-        if (_popups == null || !_popups.TryGetValue(popup, out found))
-        {
-            Collect();
-        }
         if (!_popups.TryGetValue(popup, out found))
         {
             Debug.LogError("MenuHandler has no popup " + popup);
@@ -131,11 +123,6 @@ public class MenuHandler : MonoBehaviour
     /// </summary>
     public void ShowPopup(Popup popup, bool hideOthers = true)
     {
-        if (_popups == null)
-        {
-            Collect();
-        }
-
         if (hideOthers)
         {
             foreach (Popup other in _popups.Values)

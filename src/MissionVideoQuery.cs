@@ -18,20 +18,13 @@ public class MissionVideoQuery : MonoBehaviour
     [SerializeField]
     private string _titleFormat = "Mission {0}";
 
-    private int _missionId = -1;
     private string _videoId;
 
-    public int MissionId
-    {
-        get { return _missionId; }
-    }
-
     /// <summary>
-    /// Keeps the mission id and shows the video button if that mission has a video.
+    /// Shows the video button if that mission has a video.
     /// </summary>
     public void SetId(int missionId)
     {
-        _missionId = missionId;
         _videoId = FindVideo(missionId);
         _videoButton.onClick.RemoveListener(OnClickVideo);
         if (_videoId != null)

@@ -1,9 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Text.Json;
 using PlayFab;
 using PlayFab.ClientModels;
+using SimpleJSON;
 using UnityEngine;
 
 /// <summary>
@@ -132,13 +132,16 @@ public class PlayfabManager
     /// </summary>
     private void ReadYoutubeContent(string json)
     {
-        try
+        JSONNode videos = JSON.Parse(json);
+        if (videos == null)
         {
-            youtubeContent = JsonSerializer.Deserialize<Dictionary<string, string>>(json) ?? new Dictionary<string, string>();
+            Debug.LogError("Playfab youtubeContent is not JSON: " + json);
+            return;
         }
-        catch (JsonException e)
+        youtubeContent = new Dictionary<string, string>();
+        foreach (string id in videos.Keys)
         {
-            Debug.LogError("Playfab youtubeContent is not a JSON object: " + e.Message);
+            youtubeContent[id] = videos[id];
         }
     }
 }

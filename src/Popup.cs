@@ -96,12 +96,14 @@ public class Popup : MonoBehaviour
     }
 
     /// <summary>
-    /// Gives a button other art; the stand-in UI has no pressed state, so the down sprite is not
-    /// shown.
+    /// Gives a button other art: up as it stands, down while it is pressed.
     /// </summary>
     public void SetButtonImage(GameObject button, Sprite up, Sprite down)
     {
         button.GetComponent<Image>().sprite = up;
+        SpriteState state = button.GetComponent<Button>().spriteState;
+        state.pressedSprite = down;
+        button.GetComponent<Button>().spriteState = state;
     }
 
     /// <summary>

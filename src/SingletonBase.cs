@@ -14,7 +14,10 @@ public class SingletonBase<T> : MonoBehaviour where T : MonoBehaviour
     /// <summary>
     /// The registered component, or null when none is alive.
     /// </summary>
-    public static T Instance => instance;
+    public static T Instance
+    {
+        get { return instance; }
+    }
 
     /// <summary>
     /// Registers this component as the instance, then calls OnAwake.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -30,7 +29,7 @@ public class SkinManager : SingletonBase<SkinManager>
     /// <summary>
     /// The save key of the outfit each working copy was made from.
     /// </summary>
-    private readonly ConditionalWeakTable<SportsCustomOutfit, string> _copyKeys = new ConditionalWeakTable<SportsCustomOutfit, string>();
+    private readonly Dictionary<SportsCustomOutfit, string> _copyKeys = new Dictionary<SportsCustomOutfit, string>();
 
     /// <summary>
     /// A working copy of the saved outfit of this car and player, for trying parts on.
@@ -39,7 +38,7 @@ public class SkinManager : SingletonBase<SkinManager>
     {
         string key = ((int)character) + (isPlayer1 ? "_p1" : "_p2");
         SportsCustomOutfit copy = new SportsCustomOutfit(GetSavedOutfit(key));
-        _copyKeys.AddOrUpdate(copy, key);
+        _copyKeys[copy] = key;
         return copy;
     }
 

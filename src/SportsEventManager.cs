@@ -62,7 +62,8 @@ public class SportsEventManager : SingletonBase<SportsEventManager>
             return null;
         }
         GenericObserver observer = new GenericObserver(owner, callback, eventType);
-        if (!manager._observers.TryGetValue(eventType, out List<GenericObserver> list))
+        List<GenericObserver> list;
+        if (!manager._observers.TryGetValue(eventType, out list))
         {
             list = new List<GenericObserver>();
             manager._observers[eventType] = list;
@@ -81,7 +82,8 @@ public class SportsEventManager : SingletonBase<SportsEventManager>
         {
             return;
         }
-        if (!manager._observers.TryGetValue(eventType, out List<GenericObserver> list) || !list.Remove(observer))
+        List<GenericObserver> list;
+        if (!manager._observers.TryGetValue(eventType, out list) || !list.Remove(observer))
         {
             Debug.LogWarning("SportsEventManager: observer " + observer + " is not registered for " + eventType);
         }
@@ -92,7 +94,8 @@ public class SportsEventManager : SingletonBase<SportsEventManager>
     /// </summary>
     public static void RemoveObserver(GenericObserver observer, string eventName)
     {
-        if (Enum.TryParse(eventName, out SportsEvents eventType))
+        SportsEvents eventType;
+        if (Enum.TryParse(eventName, out eventType))
         {
             RemoveObserver(observer, eventType);
         }
@@ -114,7 +117,8 @@ public class SportsEventManager : SingletonBase<SportsEventManager>
             Debug.LogWarning("SportsEventManager: no instance, event " + eventType + " dropped");
             return;
         }
-        if (!manager._observers.TryGetValue(eventType, out List<GenericObserver> list))
+        List<GenericObserver> list;
+        if (!manager._observers.TryGetValue(eventType, out list))
         {
             return;
         }

@@ -3,12 +3,20 @@
 /// </summary>
 public enum SportsMissionSettingType
 {
-    /// <summary>The cars player 1 drives, one picked at random.</summary>
+    /// <summary>
+    /// The cars player 1 drives, one picked at random.
+    /// </summary>
     CarsForP1,
-    /// <summary>The cars player 2 drives, one picked at random.</summary>
+    /// <summary>
+    /// The cars player 2 drives, one picked at random.
+    /// </summary>
     CarsForP2,
-    /// <summary>The arenas (LevelID values), one picked at random.</summary>
+    /// <summary>
+    /// The arenas (LevelID values), one picked at random.
+    /// </summary>
     Level,
-    /// <summary>The match time in seconds (first value).</summary>
+    /// <summary>
+    /// The match time in seconds (first value).
+    /// </summary>
     Timer
 }

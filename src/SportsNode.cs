@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,15 +41,7 @@ public class SportsNode : MonoBehaviour
     [SerializeField]
     private GameObject highlight;
 
-    [Header("Animation")]
-    [SerializeField]
-    private float popScale = 1.25f;
-    [SerializeField]
-    private float animationTime = 0.3f;
-
     private List<SportsNode> previousNodes = new List<SportsNode>();
-    private Vector3 restPosition;
-    private bool shaking;
     #endregion
 
     #region Properties
@@ -115,31 +106,28 @@ public class SportsNode : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the node unlocked, with a short pop.
+    /// Shows the node unlocked.
     /// </summary>
     public void NowUnlocked()
     {
         ShowState();
-        Pop();
     }
 
     /// <summary>
     /// Shows the state the node has reached when the edge leading to it arrives (Unlockable for a
-    /// mission, claimable for a reward), with a short pop.
+    /// mission, claimable for a reward).
     /// </summary>
     public void NowUnlockable()
     {
         ShowState();
-        Pop();
     }
 
     /// <summary>
-    /// Shows the node done, with a short pop, then calls onFinished.
+    /// Shows the node done, then calls onFinished.
     /// </summary>
     public void NowFinished(Action onFinished = null)
     {
         ShowState();
-        Pop();
         if (onFinished != null)
         {
             onFinished();
@@ -155,15 +143,11 @@ public class SportsNode : MonoBehaviour
     }
 
     /// <summary>
-    /// Tells the player this node cannot be chosen now: the node shakes.
+    /// Tells the player this node cannot be chosen now.
     /// </summary>
     public void SelectNotAllowed()
     {
         Debug.Log("Node " + nodeID + " cannot be selected now");
-        if (isActiveAndEnabled && !shaking)
-        {
-            StartCoroutine(Shake());
-        }
     }
     #endregion
 
@@ -171,16 +155,6 @@ public class SportsNode : MonoBehaviour
     void Awake()
     {
         ShowState();
-    }
-
-    void OnDisable()
-    {
-        transform.localScale = Vector3.one;
-        if (shaking)
-        {
-            transform.localPosition = restPosition;
-            shaking = false;
-        }
     }
 
     void ShowState()
@@ -197,40 +171,6 @@ public class SportsNode : MonoBehaviour
         {
             go.SetActive(active);
         }
-    }
-
-    void Pop()
-    {
-        if (isActiveAndEnabled)
-        {
-            StartCoroutine(PopRoutine());
-        }
-    }
-
-    IEnumerator PopRoutine()
-    {
-        for (float t = 0; t < animationTime; t += Time.deltaTime)
-        {
-            transform.localScale = Vector3.one * Mathf.Lerp(popScale, 1f, t / animationTime);
-            yield return null;
-        }
-        transform.localScale = Vector3.one;
-    }
-
-    IEnumerator Shake()
-    {
-        shaking = true;
-        restPosition = transform.localPosition;
-        float side = 1f;
-        for (float t = 0; t < animationTime; t += Time.deltaTime)
-        {
-            // Swings left and right each frame, fading out.
-            transform.localPosition = restPosition + new Vector3(side * 8f * (1f - t / animationTime), 0, 0);
-            side = -side;
-            yield return null;
-        }
-        transform.localPosition = restPosition;
-        shaking = false;
     }
     #endregion
 }

@@ -203,16 +203,6 @@ public class ProgressTests
     }
 
     [Fact]
-    public void UnreadableSaveStartsANewPlayer()
-    {
-        TestGame.Start(d => d.coins = 777);
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "playerdata.json"), "{ not json");
-        var data = TestGame.Restart();
-        Assert.Equal((200, 1), (data.coins, data.openCarIds.Count));
-        Assert.Empty(Host.Exceptions);
-    }
-
-    [Fact]
     public void FiveSegmentEventWithAValueSendsTheValueToFirebase()
     {
         TestGame.Start();

@@ -37,12 +37,14 @@ public class StoreTests
     }
 
     [Fact]
-    public void OddsPrintoutAddsUpToAHundredPercentEachTime()
+    public void OddsPrintoutStartsAtAHundredPercentAndAddsUpToItEachTime()
     {
-        TestGame.Start();
+        TestGame.Start(d => d.openCarIds.Add((int)CarID.offroad_sheriff));
         for (int i = 0; i < 2; i++)
         {
-            Assert.Contains("Consecutive sum: 100.00", Commands.Run("call GameManager ContentProvider.CalculateProbabilities"));
+            string odds = Commands.Run("call GameManager ContentProvider.CalculateProbabilities");
+            Assert.Contains("<AllPrizes Probability='100.00%'", odds);
+            Assert.Contains("Consecutive sum: 100.00", odds);
         }
         Assert.Empty(Host.Exceptions);
     }

@@ -9,8 +9,6 @@ namespace PlayFab
     public enum PlayFabErrorCode
     {
         Unknown,
-        InvalidParams,
-        AccountNotFound,
         NotAuthenticated,
         ReceiptAlreadyUsed
     }
@@ -39,11 +37,11 @@ namespace PlayFab
         /// <summary>Whether a login has succeeded.</summary>
         public static bool IsClientLoggedIn() => PlayFabStandIn.LoggedInPlayFabId != null;
 
-        /// <summary>Signs in with the game's id, creating the account if asked.</summary>
+        /// <summary>Signs in with the game's id, creating the account on first use.</summary>
         public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
         {
             PlayFabStandIn.Record("LoginWithCustomID", request.CustomId);
-            PlayFabStandIn.Answer(() => PlayFabStandIn.Login(request.CustomId, request.CreateAccount == true), resultCallback, errorCallback);
+            PlayFabStandIn.Answer(() => PlayFabStandIn.Login(request.CustomId), resultCallback, errorCallback);
         }
 
         /// <summary>Reads title data (needs a login).</summary>

@@ -68,18 +68,10 @@ namespace PlayFab
 
         internal static (T, PlayFabError) NotLoggedIn<T>() => (default, Error(PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method"));
 
-        internal static (LoginResult, PlayFabError) Login(string customId, bool createAccount)
+        internal static (LoginResult, PlayFabError) Login(string customId)
         {
-            if (string.IsNullOrEmpty(customId))
-            {
-                return (null, Error(PlayFabErrorCode.InvalidParams, "CustomId is required"));
-            }
             if (!_accounts.TryGetValue(customId, out var playFabId))
             {
-                if (!createAccount)
-                {
-                    return (null, Error(PlayFabErrorCode.AccountNotFound, "User not found"));
-                }
                 playFabId = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant();
                 _accounts[customId] = playFabId;
             }

@@ -13,24 +13,17 @@ public class LocalNotificationAndroid
         public int Id;
         /// <summary>Seconds from scheduling to showing.</summary>
         public long DelaySeconds;
-        /// <summary>The title.</summary>
-        public string Title;
-        /// <summary>The text.</summary>
-        public string Message;
     }
 
     /// <summary>The notifications scheduled and not cancelled.</summary>
     public static readonly List<Notification> Scheduled = new List<Notification>();
-
-    /// <summary>The ids cancelled, in order.</summary>
-    public static readonly List<int> Cancelled = new List<int>();
 
     /// <summary>Schedules a notification <paramref name="delaySeconds"/> from now, replacing one with the same id.</summary>
     public static void SendNotification(int id, long delaySeconds, string title, string message, Color32 bgColor,
         bool sound, bool vibrate, bool lights, string bigIcon)
     {
         Scheduled.RemoveAll(n => n.Id == id);
-        Scheduled.Add(new Notification { Id = id, DelaySeconds = delaySeconds, Title = title, Message = message });
+        Scheduled.Add(new Notification { Id = id, DelaySeconds = delaySeconds });
         Console.WriteLine("[Notifications] scheduled " + id + " in " + delaySeconds + " s: " + title + " - " + message);
     }
 
@@ -38,7 +31,6 @@ public class LocalNotificationAndroid
     public static void CancelNotification(int id)
     {
         int removed = Scheduled.RemoveAll(n => n.Id == id);
-        Cancelled.Add(id);
         Console.WriteLine("[Notifications] cancelled " + id + (removed == 0 ? " (none scheduled)" : ""));
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the SimpleJSON library (SimpleJSON): parsing and reading JSON, built on System.Text.Json.
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -17,6 +19,9 @@ namespace SimpleJSON
         /// <summary>The member <paramref name="aKey"/> of an object; null when absent, JSON null, or this is not an object.</summary>
         public JSONNode this[string aKey] =>
             _node is JsonObject obj && obj.TryGetPropertyValue(aKey, out var member) && member != null ? new JSONNode(member) : null;
+
+        /// <summary>An object's member names; none for any other value.</summary>
+        public IEnumerable<string> Keys => _node is JsonObject obj ? obj.Select(member => member.Key) : Enumerable.Empty<string>();
 
         /// <summary>A string's text; for any other value its JSON text.</summary>
         public string Value => _node is JsonValue value && value.TryGetValue(out string text) ? text : _node.ToJsonString();

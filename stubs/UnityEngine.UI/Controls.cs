@@ -16,6 +16,16 @@ namespace UnityEngine.UI
 
         /// <summary>Raised when the button is clicked.</summary>
         public UnityEvent onClick { get; set; } = new UnityEvent();
+
+        /// <summary>The sprites of its states (kept; nothing is drawn).</summary>
+        public SpriteState spriteState { get; set; }
+    }
+
+    /// <summary>The sprites a button shows in its states.</summary>
+    public struct SpriteState
+    {
+        /// <summary>The sprite while pressed.</summary>
+        public Sprite pressedSprite { get; set; }
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop that Unity runs (the stand-in's own Host), and Time.
 using System;
 using System.Collections;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -18,7 +17,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         internal static readonly List<PendingInvoke> Invokes = new List<PendingInvoke>();
         internal static readonly List<Object> PendingDestroys = new List<Object>();
-        private static readonly ConcurrentDictionary<(Type, string), MethodInfo> MessageCache = new ConcurrentDictionary<(Type, string), MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> MessageCache = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Raised once at the end of each frame, after the frame's destroys.</summary>
         public static event Action EndOfFrame;
@@ -238,16 +237,17 @@ namespace UnityEngine
             }
         }
 
-        internal static MethodInfo Message(Type type, string name) => MessageCache.GetOrAdd((type, name), key =>
+        internal static MethodInfo Message(Type type, string name)
         {
-            for (Type t = key.Item1; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(ScriptableObject); t = t.BaseType)
+            if (MessageCache.TryGetValue((type, name), out MethodInfo found)) return found;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(ScriptableObject); t = t.BaseType)
             {
-                MethodInfo m = t.GetMethod(key.Item2, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
+                found = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
                     null, Type.EmptyTypes, null);
-                if (m != null) return m;
+                if (found != null) break;
             }
-            return null;
-        });
+            return MessageCache[(type, name)] = found;
+        }
 
         /// <summary>Logs a script's exception and keeps it in Exceptions.</summary>
         internal static void Report(Exception e)
@@ -282,9 +282,6 @@ namespace UnityEngine
     {
         /// <summary>Seconds of game time since the last Reset, as a double.</summary>
         public static double timeAsDouble { get; private set; }
-
-        /// <summary>Seconds of game time since the last Reset.</summary>
-        public static float time => (float)timeAsDouble;
 
         /// <summary>The game time the current frame advanced by (scaled by timeScale).</summary>
         public static float deltaTime { get; private set; }
