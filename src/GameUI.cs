@@ -36,6 +36,7 @@ public class GameUI : MonoBehaviour
     public void OnClickResume()
     {
         _pausePanel.SetActive(false);
+        Time.timeScale = 1f;
     }
 
     /// <summary>

@@ -147,6 +147,19 @@ public class MissionTreeTests
         Assert.Empty(Host.Exceptions);
     }
 
+    [Fact]
+    public void PauseStopsGameTimeUntilResumed()
+    {
+        TestGame.Start();
+        TestGame.Click("Canvas/MainMenu/KingOfTheHillButton");
+        TestGame.Click("Canvas/Popups/KingOfTheHill/OkButton");
+        TestGame.Click("GameCanvas/PauseButton");
+        Assert.Equal((0f, true), (Time.timeScale, TestGame.Shown("GameCanvas/PausePanel")));
+        TestGame.Click("GameCanvas/PausePanel/ResumeButton");
+        Assert.Equal((1f, false), (Time.timeScale, TestGame.Shown("GameCanvas/PausePanel")));
+        Assert.Empty(Host.Exceptions);
+    }
+
     /// <summary>
     /// A new player plays the Football tree's first mission, the match ends won or lost, and the
     /// tree is opened again.
