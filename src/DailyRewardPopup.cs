@@ -94,6 +94,7 @@ public class DailyRewardPopup : PopupBase
 
         base.OnDisable();
         base.StopAllCoroutines();
+        _showingBubble = false;
 
         // Reset positions
         var pos = firstSetOfDaysPanel.GetComponent<RectTransform>().anchoredPosition;

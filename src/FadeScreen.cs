@@ -138,7 +138,7 @@ public class FadeScreen : MonoBehaviour
 		float delta = targetAlpha - startingAlpha;
 		
 		// only run animation if there's actual movement to make
-		if (Mathf.Abs(delta) != float.Epsilon)
+		if (Mathf.Abs(delta) > float.Epsilon)
 		{
 			runAnimation = true;
 		}

@@ -79,9 +79,9 @@ public class MenuManager : SingletonBase<MenuManager>
                 {
                     GameObject clonedMenu = Instantiate(_menus[i].gameObject, Vector3.zero, Quaternion.identity);
 
-                    if (_menus[i].DestroyOnClose)
+                    if (!_menus[i].DestroyOnClose)
                     {
-                        _cachedMenus.Add(t, _menus[i]);
+                        _cachedMenus.Add(t, clonedMenu.GetComponent<T>());
                     }
 
                     return clonedMenu.GetComponent<T>();

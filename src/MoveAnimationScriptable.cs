@@ -21,7 +21,7 @@ public partial class MoveAnimationScriptable : AnimationScriptable {
         // The start point is taken when the routine begins, so the offset is applied from wherever
         // the transform is at that moment.
         Vector3 startPoint = transform.position;
-        Vector3 dist = startPoint - _endPoint;
+        Vector3 dist = _endPoint - startPoint;
 
         bool runAnimation = true;
         float time = 0;

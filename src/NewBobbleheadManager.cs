@@ -95,6 +95,12 @@ public class NewBobbleheadManager : SingletonBase<NewBobbleheadManager>
     {
       messageIndx = 0;
     }
+    // A saved index outside the list (-1, or a list that has shrunk) is never reached again, so
+    // the search gives up when it is back where it started.
+    if (lastSavedIndx < 0 || lastSavedIndx >= Messages.Count)
+    {
+      lastSavedIndx = messageIndx;
+    }
     while(!foundMessage)
     {
       msg = Messages[messageIndx];

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -100,11 +101,18 @@ public class MenuTests
     public void MenuManagerBackReopensTheMenuThatShowMenuReplaced()
     {
         TestGame.Start();
+        GameObject machine = SceneHelpers.Find("Canvas/PrizeMachine");
+        machine.GetComponent<PrizeMachineMenu>().DestroyOnClose = true;
+        PrizeMachineMenu destroyedOnClose = MenuManager.Instance.GetMenu<PrizeMachineMenu>();
+        PrizeMachineMenu again = MenuManager.Instance.GetMenu<PrizeMachineMenu>();
+        Assert.True(again != destroyedOnClose && again != machine.GetComponent<PrizeMachineMenu>());
+        machine.GetComponent<PrizeMachineMenu>().DestroyOnClose = false;
+
         TestGame.Click("Canvas/MainMenu/NavigationBar/Bar/CasinoButton");
         TestGame.Click("Canvas/Casino/PrizeMachineButton");
-        GameObject machine = SceneHelpers.Find("Canvas/PrizeMachine");
         Assert.True(machine.activeSelf);
         PrizeMachineMenu other = MenuManager.Instance.GetMenu<PrizeMachineMenu>();
+        Assert.Same(other, MenuManager.Instance.GetMenu<PrizeMachineMenu>());
         MenuManager.Instance.ShowMenu(other);
         Assert.False(machine.activeSelf);
 
@@ -129,6 +137,20 @@ public class MenuTests
         Assert.True(first == null);
         Assert.True(second.gameObject.activeInHierarchy);
         Assert.Equal("second", second.GetComponentInChildren<Text>().text);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void CoinsDialogWindowMovesInFromTheEndPointOfItsAnimation()
+    {
+        TestGame.Start();
+        CoinsPurchasedDialog dialog = DialogManager.Instance.GetDialog<CoinsPurchasedDialog>();
+        dialog.Show(500);
+        TestGame.Frames(0.05f);
+        Transform window = dialog.transform.Find("Window");
+        Assert.InRange(window.position.y, 250f, 500f);
+        TestGame.Frames(1);
+        Assert.Equal(Vector3.zero, window.position);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -164,6 +186,16 @@ public class MenuTests
 
         TestGame.Restart(d => d.CurrentBobbleheadIndex = 4);
         Assert.Equal("What's new", TipTitle());
+
+        // A saved index past the end of a shorter list, with no tip left to show: no tip, and no hang.
+        Task restart = Task.Run(() => TestGame.Restart(d =>
+        {
+            d.CurrentBobbleheadIndex = 9;
+            d.ShownBobbleheadMessages[1] = 2;
+            SceneHelpers.Set(NewBobbleheadManager.Instance, "Messages", new List<BobbleheadMessage> { new BobbleheadMessage { Id = 1, ShowNTimes = 2 } });
+        }));
+        Assert.True(restart.Wait(10000));
+        Assert.Null(TipTitle());
         Assert.Empty(Host.Exceptions);
     }
 
