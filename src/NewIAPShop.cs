@@ -208,8 +208,12 @@ public class NewIAPShop : MonoBehaviour
 
                 if(infoSku == sku && _iapPacks[currentSlots[i].IAPPackID].Info.NonConsumable)
                 {
-                    slotToUpdate = currentSlots[i];
-                    backup = _iapPacks[slotToUpdate.IAPPackID].BackupBack.IAPPackID;
+                    // A pack without a BackupBack keeps its slot, as Init keeps the last pack of a chain.
+                    if (_iapPacks[currentSlots[i].IAPPackID].BackupBack != null)
+                    {
+                        slotToUpdate = currentSlots[i];
+                        backup = _iapPacks[slotToUpdate.IAPPackID].BackupBack.IAPPackID;
+                    }
                     break;
                 }
             }

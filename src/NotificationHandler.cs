@@ -120,8 +120,8 @@ public static class NotificationHandler
         var enums = Enum.GetNames(typeof(SportsNotifications));
         for (int i = 0; i < enums.Length; i++)
         {
-            // Only positive IDs are cancelled, and each is reset to -1 afterwards.
-            if (SingletonBase<GameManager>.Instance.PlayerData.notificationIDs[enums[i]] > 0)
+            // Every scheduled ID (0 and up) is cancelled, and each is reset to -1 afterwards.
+            if (SingletonBase<GameManager>.Instance.PlayerData.notificationIDs[enums[i]] >= 0)
             {
                 LocalNotificationAndroid.CancelNotification(SingletonBase<GameManager>.Instance.PlayerData.notificationIDs[enums[i]]);
                 SingletonBase<GameManager>.Instance.PlayerData.notificationIDs[enums[i]] = -1;

@@ -65,7 +65,8 @@ public class StoreTests
     [Fact]
     public void PaidConsumableArrivesAfterValidationAndItsReceiptCountsOnce()
     {
-        var data = TestGame.Start();
+        // An earlier purchase of the product was recorded as broken: the new one is still validated.
+        var data = TestGame.Start(d => d.purchaseReceipts.Add("sku_tickets_bundle"));
         StoreStandIn.PaymentsSucceed = true;
         BuyFromShop("TicketBundleSlot(Clone)");
         Assert.Contains(PlayFabStandIn.Calls, call => call.Method == "ValidateGooglePlayPurchase");
@@ -108,6 +109,16 @@ public class StoreTests
         Assert.Contains("rookie_racer_goldCar", data.UnlockedParts);
         Assert.Null(SceneHelpers.Find(Shop + "StarterBundleSlot(Clone)"));
         Assert.True(TestGame.Shown(Shop + "CoinChampionSlot(Clone)"));
+
+        // A bought pack with no fallback keeps its slot.
+        var packs = (IAPShopPackPrefabsScriptable[])typeof(NewIAPShop).GetField("_iapPackInfos", BindingFlags.Instance | BindingFlags.NonPublic)
+            .GetValue(SceneHelpers.Find("Canvas/Shop/IAPShop").GetComponent<NewIAPShop>());
+        SceneHelpers.Set(packs.Single(pack => pack.IAPPackID == IAPPackID.MaxTickets), "_backupBack", null);
+        TestGame.Click(Shop + "MaxTicketsSlot(Clone)");
+        int maxTickets = data.MaxTickets;
+        TestGame.Click(Shop + "MaxTicketsSlot(Clone)/Details/BuyButton", 2);
+        Assert.Equal(maxTickets + 5, data.MaxTickets);
+        Assert.True(TestGame.Shown(Shop + "MaxTicketsSlot(Clone)"));
         Assert.Empty(Host.Exceptions);
     }
 

@@ -187,12 +187,15 @@ namespace NewIAPSetup
 					{
 						UnityEngine.Debug.Log(string.Format("#IAP Purchasing product asychronously: '{0}'", product.definition.id));
 						
+						// A new purchase is not the broken one recorded earlier for this product.
+						SingletonBase<GameManager>.Instance.PlayerData.purchaseReceipts.Remove(product.definition.id);
 						// This will take the user to the store, which will then send back the OnPurchaseXXXX delegates.
 						_StoreController.InitiatePurchase(product);
 
 						SingletonBase<AnalyticsManager>.Instance.LogFacebookInitiatedCheckoutEvent(sku, "IAP", 1, true, GetMarketItemInfo(sku).currencyCode, GetMarketItemInfo(sku).localizedPrice);
 
 						_processingPayment = true;
+						return true;
 					}
 					else if (product == null)
 					{
@@ -211,7 +214,7 @@ namespace NewIAPSetup
 			} catch (Exception e) {
 				UnityEngine.Debug.Log("#IAP BuyProductID: FAIL. Exception during purchase. " + e);
 			}
-			return true;
+			return false;
 		}
 
 		/// <summary>
@@ -678,6 +681,7 @@ namespace NewIAPSetup
 								break;
 							}							
 						}
+						_processingPayment = false;
 					}
 					else if(receipt.Error == PlayFabErrorCode.Unknown)
 					{
