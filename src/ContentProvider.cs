@@ -307,7 +307,7 @@ public class ContentProvider : SingletonBase<ContentProvider>
     private LockedPrize GetLockedPrizes(PrizeMachineObject ob)
     {
         // Chosen Prize is already unlocked 
-        if (UnlockedObjects.Contains(ob) && TestPrizes == null)
+        if (UnlockedObjects.Contains(ob) && (TestPrizes == null || !Debug.isDebugBuild))
         {
             // Composites are never in UnlockedObjects, so they always pass this check and are
             // pruned only when empty.
@@ -324,8 +324,8 @@ public class ContentProvider : SingletonBase<ContentProvider>
                 {
                     var lp = GetLockedPrizes((ob as PrizeMachineComposite).ListOfPrizeObjects[i]);
                     // Null children are dropped: unlocked, unavailable, or composites with nothing
-                    // left.
-                    if (lp != null)
+                    // left. So are children of weight 0, which can never be drawn.
+                    if (lp != null && lp.prize.Weight > 0)
                     {
                         childs.Add(lp);
                     }

@@ -188,6 +188,7 @@ public class SportsTree : MonoBehaviour
         // Listeners are removed before binding, so repeated Show calls do not stack node
         // listeners.
         BackgroundButton.enabled = false;
+        NextMissionButton.GetComponent<Button>().onClick.RemoveAllListeners();
         NextMissionButton.GetComponent<Button>().onClick.AddListener(new UnityEngine.Events.UnityAction(delegate { OnNextMissionClicked(); }));
 
         // Center Node
@@ -750,7 +751,7 @@ public class SportsTree : MonoBehaviour
 
     /// <summary>
     /// Does nothing unless the display Status is Unlocked. Advances the node and any Locked
-    /// children, animates the edges and closes the popup.
+    /// children whose saved state has moved on, animates the edges and closes the popup.
     /// </summary>
     void NodeIsDone(SportsNode NodeThatFinished)
     {
@@ -763,7 +764,7 @@ public class SportsTree : MonoBehaviour
             NodeThatFinished.NowFinished();
             foreach (SportsNode nextNode in NodeThatFinished.NextNodes)
             {
-                if(nextNode.Status == NodeStateEnum.Locked)
+                if(nextNode.Status == NodeStateEnum.Locked && GetNodeState(nextNode) != NodeStateEnum.Locked)
                     nextNode.Advance(false);
             }
             DrawEdgesForFinished(EdgeRendererColored, NodeThatFinished);
@@ -1032,7 +1033,7 @@ public class SportsTree : MonoBehaviour
             // and the loop stops.
             if (oldDistance < Vector3.Distance(transform.localPosition, newP))
             {
-                if (targetReached != null)
+                if (!reachedTarget && targetReached != null)
                 {
                     targetReached(DDAnimator.AnimationEventType.AnimationFinished);
                 }
@@ -1052,7 +1053,7 @@ public class SportsTree : MonoBehaviour
                 absoluteNew = transform.localPosition;
                 if (Vector3.Distance(absoluteOld, absoluteNew) < minDiff)
                 {
-                    if (targetReached != null)
+                    if (!reachedTarget && targetReached != null)
                     {
                         targetReached(DDAnimator.AnimationEventType.AnimationFinished);
                     }
@@ -1483,14 +1484,12 @@ public class SportsTree : MonoBehaviour
             if (GetNodeState(next) == NodeStateEnum.Locked)
             {
                 // Check if all previous Nodes were Done
-                bool unlockable = false;
-                // The loop stops at the first Done predecessor, so one finished parent is enough
-                // to make a child Unlockable.
+                bool unlockable = true;
                 foreach (SportsNode previous in next.PreviousNodes)
                 {
-                    if (GetNodeState(previous) == NodeStateEnum.Done)
+                    if (GetNodeState(previous) != NodeStateEnum.Done)
                     {
-                        unlockable = true;
+                        unlockable = false;
                         break;
                     }
                 }

@@ -121,6 +121,33 @@ public class MissionTreeTests
     }
 
     [Fact]
+    public void RewardAfterTwoMissionsOpensOnlyWhenBothAreDoneAndPaysOnce()
+    {
+        var played = new Serializer.MissionDataObject(Serializer.MissionDataObject.MissionStateEnum.Played);
+        var data = OpenTree(d =>
+        {
+            d.NodeStates[2].NState = Node.NodeStateEnum.Unlocked;
+            d.MissionStates[102] = played;
+        });
+        Assert.Equal(Node.NodeStateEnum.Done, data.NodeStates[2].NState);
+        Assert.True(TestGame.Shown(Tree + "Node4/Locked"));
+        Assert.Equal(Node.NodeStateEnum.Locked, data.NodeStates[4].NState);
+
+        data = OpenTree(d =>
+        {
+            d.NodeStates[2].NState = Node.NodeStateEnum.Unlocked;
+            d.NodeStates[3].NState = Node.NodeStateEnum.Done;
+            d.MissionStates[102] = played;
+        });
+        Assert.True(TestGame.Shown(Tree + "Node4/Unlocked"));
+        (int coins, int tickets) = (data.coins, data.tickets);
+        TestGame.Click(Tree + "Node4", 3);
+        Assert.Equal((coins + 100, tickets + 2), (data.coins, data.tickets));
+        Assert.True(TestGame.Shown("Canvas/Dialogs/CoinsPurchasedDialog(Clone)"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void LostMissionMatchLeavesTheMissionToPlayAgain()
     {
         PlayTheFirstMission(false);

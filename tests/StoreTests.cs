@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using NewIAPSetup;
 using PlayFab;
 using UnityEngine;
@@ -33,6 +34,13 @@ public class StoreTests
         int coins = data.coins;
         ContentProvider.Instance.GivePrize(later.First(prize => prize.PrizeType == PrizeType.Coin));
         Assert.Equal(coins + 50, data.coins);
+
+        // A list whose remaining prizes all weigh 0 is never drawn, and the draws end.
+        var all = (PrizeMachineComposite)typeof(ContentProvider).GetField("AllPrizes", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ContentProvider.Instance);
+        SceneHelpers.Set(((PrizeMachineComposite)all.ListOfPrizeObjects[2]).ListOfPrizeObjects[0], "weight", 0);
+        Task<PrizeMachineObject[]> draws = Task.Run(() => Enumerable.Range(0, 200).Select(_ => ContentProvider.Instance.GetRandomPrize()).ToArray());
+        Assert.True(draws.Wait(10000));
+        Assert.DoesNotContain(draws.Result, prize => prize.PrizeType == PrizeType.Arena);
         Assert.Empty(Host.Exceptions);
     }
 
