@@ -102,11 +102,12 @@ public class MenuTests
     {
         TestGame.Start();
         GameObject machine = SceneHelpers.Find("Canvas/PrizeMachine");
-        machine.GetComponent<PrizeMachineMenu>().DestroyOnClose = true;
+        PrizeMachineMenu listed = machine.GetComponent<PrizeMachineMenu>();
+        listed.DestroyOnClose = true;
         PrizeMachineMenu destroyedOnClose = MenuManager.Instance.GetMenu<PrizeMachineMenu>();
         PrizeMachineMenu again = MenuManager.Instance.GetMenu<PrizeMachineMenu>();
-        Assert.True(again != destroyedOnClose && again != machine.GetComponent<PrizeMachineMenu>());
-        machine.GetComponent<PrizeMachineMenu>().DestroyOnClose = false;
+        Assert.True(again != destroyedOnClose && again != listed);
+        listed.DestroyOnClose = false;
 
         TestGame.Click("Canvas/MainMenu/NavigationBar/Bar/CasinoButton");
         TestGame.Click("Canvas/Casino/PrizeMachineButton");
